@@ -1,0 +1,12 @@
+public enum eMedal
+{
+	/// <summary>
+	/// Order ranks medals: none &lt; bronze &lt; silver &lt; gold.
+	/// </summary>
+	none,
+	bronze,
+	silver,
+	gold,
+	
+	qty	// always last!
+}

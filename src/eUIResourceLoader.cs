@@ -1,0 +1,12 @@
+public enum eUIResourceLoader
+{
+	/// <summary>
+	/// None is -1; the real sources index from 0 to 2.
+	/// </summary>
+	None = -1,
+	ResourcesDirectory	= 0,
+	StreamingDirectory	= 1,
+	LocalAssetBundleDirectory = 2,
+	
+	qty
+}
