@@ -743,7 +743,7 @@ public class CarSoundController : MonoBehaviour
 		}
 
 		//DO sounds
-        if (GameManager.Instance.GameState == GameState.GameMenu ||
+        if (GameManager.Instance.IsInMenu ||
             GameController.GetInstance().GameCurrentState == GameState.GameRunning ||
             GameController.GetInstance().GameCurrentState == GameState.GameCountDownFade ||
             GameController.GetInstance().GameCurrentState == GameState.GameCountDownStart ||
@@ -891,7 +891,7 @@ public class CarSoundController : MonoBehaviour
 		// Because && binds tighter than ||, non-player cars on the medium device classes, and
 		// every car including the player on the listed Android and WP8 classes, use the player's
 		// engine sound type instead of their own.
-		if (m_car.GetDriver() != eCarBaseDriver.Player &&
+		if (m_car.GetDriver() != eCarDriver.player &&
             (CONST.DEVICE_CLASS == eDeviceClass.MediumDevice ||
 	        CONST.DEVICE_CLASS == eDeviceClass.MediumDevice_Large) ||
             (CONST.DEVICE_CLASS == eDeviceClass.AndroidMediDevice || 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public enum eFadeState{Out,In};
+public enum eFadeState{Out,In,None};
 
 /// <summary>
 /// Loops a white UIButton between opaque and transparent with iTween, or destroys the object after

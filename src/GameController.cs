@@ -975,7 +975,7 @@ public class GameController : MonoBehaviour {
 		{
 			if (GameManager.Instance.PlayMode == ePlayMode.playmode_multiplayer) 
 			{
-				if (CONST.SESSION_MODE == eSessionMode.MP_Master)
+				if (CONST.SESSION_MODE == GameKitSessionMode.MP_Master)
 				{
 					aPlayerRef.transform.position = startposition_1.transform.position;
 					aPlayerRef.transform.rotation = startposition_1.transform.rotation;
@@ -1082,7 +1082,7 @@ public class GameController : MonoBehaviour {
 		
 		// Slots mirror InitPlayerPosition. The master car is always on slot 1 and the slave on
 		// slot 2, on both devices.
-		if(CONST.SESSION_MODE == eSessionMode.MP_Master) 
+		if(CONST.SESSION_MODE == GameKitSessionMode.MP_Master) 
 		{
 			//remote player as slave
 			remoteCarGO.transform.position = startposition_2.transform.position;

@@ -280,7 +280,7 @@ public class PedalController : MonoBehaviour
         m_state = ePedalState.None;
         // Any connected controller, non-touch input mode, or blocked touch keeps the pedals hidden
         // and inactive, whatever the setting.
-        if ( RRInput.AnyActiveController() || RRInput.IsActive(eControllerType.MogaAndroid) || RRInput.Instance.InputMode != RRInput.eInputMode.Touchscreen || RRInput.Instance.TouchBlocked )
+        if ( RRInput.AnyActiveController() || RRInput.IsActive(RRControllerBase.eControllerType.MogaAndroid) || RRInput.Instance.InputMode != RRInput.eInputMode.Touchscreen || RRInput.Instance.TouchBlocked )
         {
             m_pedalActive = false;
         }

@@ -49,7 +49,7 @@ public class PluginsController : MonoBehaviour {
                 ctrl.AddMediator(eMediator.Hyprmkt, new Hashtable());
                 ctrl.StartMediation(PluginDatabase.Instance.MediationURL);
             }
-			if(CONST.APP_TYPE == ApplicationType.Full) {
+			if(CONST.APP_TYPE == eAppType.full) {
 				RRMediationController.IsFullVersion = true;
 			}
 

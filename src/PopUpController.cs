@@ -341,7 +341,7 @@ public class PopUpController : UIBase
 	/// <summary>
 	/// Title and body are shown as given here, without ToUpper, unlike the query popups.
 	/// </summary>
-	public void ShowInfoPopup(string titleText, string bodyText, MonoBehaviour callBackScript, string onDone,bool hideClose=false)
+	public void ShowInfoPopup(string titleText, string bodyText, MonoBehaviour callBackScript = null, string onDone = null,bool hideClose=false)
 	{
 		isActive = true;
         isLocked = true;
@@ -404,7 +404,7 @@ public class PopUpController : UIBase
     /// Price is formatted with N0, e.g. 12500 becomes " $12,500", with the group separator from the
     /// current culture. yesPrority picks which button the controller focuses first.
     /// </summary>
-    public void ShowYesNoPopup(string titleText, string bodyText, MonoBehaviour callBackScript, string onYes, string onNo, int price=0, bool hasPrice=false, bool yesPrority = true)
+    public void ShowYesNoPopup(string titleText, string bodyText, MonoBehaviour callBackScript, string onYes, string onNo = null, int price=0, bool hasPrice=false, bool yesPrority = true)
     {
         isActive = true;
         isLocked = true;
@@ -603,7 +603,7 @@ public class PopUpController : UIBase
         }
     }
 
-	public void ShowConfirmPopup(string titleText, string bodyText, MonoBehaviour callBackScript, string onConfirm, string onCancel, string confirmText=null)
+	public void ShowConfirmPopup(string titleText, string bodyText, MonoBehaviour callBackScript, string onConfirm, string onCancel = null, string confirmText=null)
 	{
 		isActive = true;
         isLocked = true;

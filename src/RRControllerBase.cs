@@ -3,6 +3,20 @@ using UnityEngine;
 // Contains the delegate for all events.
 public abstract class RRControllerBase
 {
+	#region Enums
+	/// <summary>
+	/// Kind of device behind a controller. RRInput finds controllers by it, and Name() prints it.
+	/// </summary>
+	public enum eControllerType
+	{
+		Keyboard,
+		Joystick,
+		HID,
+		MogaAndroid,
+		Xperia
+	}
+	#endregion Enums
+
 	#region Constants
 	/// <summary>
 	/// Axis magnitude that must be exceeded, in either direction, for HasAxisActivity to report

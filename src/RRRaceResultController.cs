@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using RRPlugin;
 using RRMediation;
-using s2pp;
 
 public class RRRaceResultController : UIBase
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
-using com.ootii.Messages;
 using RRPlugin;
-using RRPlugin.Analytics;
 using UnityEngine;
 public class RRTutorialController : UIBase
 {	

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RRPlugin;
-using RRPlugin.Analytics;
-using CodeStage.AntiCheat.ObscuredTypes;
-using com.ootii.Messages;
-using com.navneethkrishna.PerfectString;
 
 using UnityEngine;
 

@@ -201,7 +201,7 @@ public class SteeringWheelController : MonoBehaviour
 
         // Unlike the pedals, input mode does not clear the active flag here; a non-touch mode only
         // hides the wheel graphic.
-        if (RRInput.AnyActiveController() || RRInput.IsActive(eControllerType.MogaAndroid) || RRInput.Instance.TouchBlocked)
+        if (RRInput.AnyActiveController() || RRInput.IsActive(RRControllerBase.eControllerType.MogaAndroid) || RRInput.Instance.TouchBlocked)
         {
             m_steeringActive = false;
         }

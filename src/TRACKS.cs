@@ -109,9 +109,9 @@ public struct sTrackDifficulties
         this.m_trackSpec = trackSpec;
         this.m_achievementData = achieveData;
 
-        // Indexed by eRoadDifficulty, so the arguments must come in easy, medium, hard order. If
-        // COUNT is not 3, the array initializer does not compile.
-        arDifficultySpecs = new sTrackDiffSpec[(int)eRoadDifficulty.COUNT]
+        // Indexed by eGameDifficulty, so the arguments must come in easy, medium, hard order. If
+        // qty is not 3, the array initializer does not compile.
+        arDifficultySpecs = new sTrackDiffSpec[(int)eGameDifficulty.qty]
         {
             easy,
             medium,

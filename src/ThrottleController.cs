@@ -319,7 +319,7 @@ public class ThrottleController : MonoBehaviour
             m_playerRef.UpdateMotor(0.0f, true);
         }
         
-        if ( RRInput.AnyActiveController() || RRInput.IsActive(eControllerType.MogaAndroid) || RRInput.Instance.InputMode != RRInput.eInputMode.Touchscreen || RRInput.Instance.TouchBlocked )
+        if ( RRInput.AnyActiveController() || RRInput.IsActive(RRControllerBase.eControllerType.MogaAndroid) || RRInput.Instance.InputMode != RRInput.eInputMode.Touchscreen || RRInput.Instance.TouchBlocked )
         {
             m_throttleActive = false;
         }

@@ -40,7 +40,7 @@ public class UIInputController : UIBase
     private string m_givenValue = string.Empty;
     private bool m_titleInitialized = false;
     private bool isTakingUsername = false;
-    private KeyboardController m_tempKeyboard;
+    private RRControllerKeyboard m_tempKeyboard;
     private bool openKeyBoard = false;
     private TouchScreenKeyboard keyboard;
 
@@ -333,7 +333,7 @@ public class UIInputController : UIBase
     public void OnCancel()
     {
 
-        RRControllerKeyboard controllerKeyboard = RRInput.Instance.GetController(eControllerType.Keyboard) as RRControllerKeyboard;
+        RRControllerKeyboard controllerKeyboard = RRInput.Instance.GetController(RRControllerBase.eControllerType.Keyboard) as RRControllerKeyboard;
 
         if (controllerKeyboard != null)
         {
@@ -360,7 +360,7 @@ public class UIInputController : UIBase
     //-------------------------------------------------
     void OnConfirm()
     {
-        RRControllerKeyboard controllerKeyboard = RRInput.Instance.GetController(eControllerType.Keyboard) as RRControllerKeyboard;
+        RRControllerKeyboard controllerKeyboard = RRInput.Instance.GetController(RRControllerBase.eControllerType.Keyboard) as RRControllerKeyboard;
 
         if (controllerKeyboard != null)
         {

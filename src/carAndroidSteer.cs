@@ -56,7 +56,7 @@ public class carAndroidSteer : carSteering
         {
             m_horizontal = 0f;
 
-            if (RRInput.Instance.IsInputAvailable() && (RRInput.IsActive(eControllerType.MogaAndroid)))
+            if (RRInput.Instance.IsInputAvailable() && (RRInput.IsActive(RRControllerBase.eControllerType.MogaAndroid)))
             {
                 // A non-zero axis 1 selects analog steering; otherwise the Action10 and Action11
                 // keys give full left or right.
@@ -82,7 +82,7 @@ public class carAndroidSteer : carSteering
                     }
                 }
             }
-            else if (RRInput.Instance.IsInputAvailable() && RRInput.IsActive(eControllerType.Xperia))
+            else if (RRInput.Instance.IsInputAvailable() && RRInput.IsActive(RRControllerBase.eControllerType.Xperia))
             {
                 Vector2 leftStick = RRInput.LeftStick;
 
@@ -97,7 +97,7 @@ public class carAndroidSteer : carSteering
                     SetSteering(Input.GetAxis("Horizontal"));
                 }
             }
-            else if(RRInput.Instance.IsInputAvailable() && RRInput.IsActive(eControllerType.HID))
+            else if(RRInput.Instance.IsInputAvailable() && RRInput.IsActive(RRControllerBase.eControllerType.HID))
             {
                 SetSteering(RRInput.Instance.GetAxis(RRInput.eAxis.Axis0));
             }

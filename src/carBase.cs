@@ -12,7 +12,8 @@ public abstract class carBase : MonoBehaviour
 		track_dirt = 1,
 		track_snow = 2,
 		track_road = 3,
-		track_qty
+		track_qty,
+		track_player_default = track_none
 	}
 
 	public const float REVERSE_SPEED = -0.5f;

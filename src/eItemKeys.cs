@@ -10,6 +10,7 @@ public enum eItemKeys
 	/// Base cars take ids 1 to 21, so CarN_Default equals N.
 	/// </summary>
 	Car01_Default				= 1,
+	key_mazda_rx7				= Car01_Default,
 	Car02_Default				= 2,
 	Car03_Default				= 3,
 	Car04_Default				= 4,
@@ -35,6 +36,7 @@ public enum eItemKeys
 	/// = 22 + 12 + 1 = 35.
 	/// </summary>
 	Car01_Stage1				= 22,
+	key_st20_modified_1			= Car01_Stage1,
 	Car01_Stage2				= 23,
 	Car01_Stage3				= 24,
 	Car02_Stage1				= 25,
@@ -101,6 +103,7 @@ public enum eItemKeys
 	/// Wheels take ids 85 to 126, so WheelN = 84 + N. For example, Wheel10 = 94.
 	/// </summary>
 	Wheel01						= 85,
+	key_wheel_sportsine_type_1	= Wheel01,
 	Wheel02						= 86,
 	Wheel03						= 87,
 	Wheel04						= 88,
@@ -148,6 +151,7 @@ public enum eItemKeys
 	/// = 127 + 8 + 2 = 137.
 	/// </summary>
 	Car01_Spoiler_Default		= 127,
+	key_spoiler_rx7_1			= Car01_Spoiler_Default,
 	Car01_Spoiler_Stage1		= 128,
 	Car01_Spoiler_Stage2		= 129,
 	Car01_Spoiler_Stage3		= 130,

@@ -5,6 +5,7 @@ public enum eLocalyticsEventTag
 {
 	FavoriteDriftMode,
 	RatrodMoreChecked,
+	TellatixMoreChecked = RatrodMoreChecked,
 	Favorite_Vehicle,
 	FavoriteTrack,
 	Favorite_Upgrade,

@@ -6,6 +6,7 @@ public enum eLocalyticsKey
 {
 	DriftModesUsed = 0,
 	RatrodMoreUsed = 1,
+	TellatixMoreUsed = RatrodMoreUsed,
 	Vehicle_Used = 2,
 	FavoriteVehicleColor = 3,
 	FavoriteVehicleBodyKit = 4,

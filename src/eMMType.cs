@@ -10,6 +10,7 @@ public enum eMMType {
 	/// </summary>
 	local,	// over LAN, same network
 	online,	// online
+	broadcast,	// over LAN, found by broadcast
 	
 	qty	// this needs to be always last!
 }

@@ -4,6 +4,7 @@ public enum eMedal
 	/// Order ranks medals: none &lt; bronze &lt; silver &lt; gold.
 	/// </summary>
 	none,
+	nomedal = none,
 	bronze,
 	silver,
 	gold,

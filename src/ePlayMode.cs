@@ -8,5 +8,6 @@ public enum ePlayMode {
     playmode_practice,
     playmode_tournament,
     playmode_tutorial,
-	playmode_qty
+	playmode_qty,
+	playmode_freeplay = playmode_practice
 }

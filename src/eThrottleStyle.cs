@@ -5,5 +5,6 @@ public enum eThrottleStyle
 	/// </summary>
 	style_a	= 0,
 	style_b,
-	qty
+	qty,
+	Default = style_a
 }

@@ -8,5 +8,9 @@ public enum eUIResourceLoader
 	StreamingDirectory	= 1,
 	LocalAssetBundleDirectory = 2,
 	
-	qty
+	qty,
+
+	// Names the screens use for the Resources folder loader.
+	ResLoader_BuildInfo = ResourcesDirectory,
+	RESOURCES = ResourcesDirectory
 }

@@ -15,5 +15,6 @@ public enum eUpgrade {
 	Handbrake,
 	WeightReduction,	
 	
-	qty
+	qty,
+	Count = qty
 }

@@ -6,5 +6,6 @@ public enum eUpgradeCategory {
 	DriveTrain,
 	Handling,
 	
-	qty
+	qty,
+	Body = Performance
 }

@@ -8,5 +8,7 @@ public enum eUpgradeStage {
 	Stage3,
 	Stage4,	// Needed for the sake of the CarDB.
 	
-	qty
+	qty,
+	
+	Count = qty
 }

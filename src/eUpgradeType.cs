@@ -7,5 +7,7 @@ public enum eUpgradeType {
 	Handling,
 	Braking,
 
-	qty
+	qty,
+
+	Count = qty
 }

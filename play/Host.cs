@@ -1,0 +1,140 @@
+// The host's part of the start: the engine stand-in's setup, the scene table and the server stand-ins.
+// Each scene holds the components at its root that the game's code expects there and that no code creates: the
+// screen's controller, and the managers that the code reaches through a static instance. Track and tutorial
+// scenes hold GameController, the in-game HUD and a main camera; their content (road, cars, scenery) is not written.
+using System;
+using System.IO;
+using Servers;
+using UnityEngine;
+
+public static class Host
+{
+	public const int SCREEN_WIDTH = 1280;
+	public const int SCREEN_HEIGHT = 800;
+	public const string FIRST_SCENE = "intro";
+
+	public static int TRACK_COUNT = 13;
+
+	static WebServer s_webServer;
+	static MultiplayerServer s_multiplayerServer;
+
+	/// <summary>Sets up the engine stand-in and the scene table, starts the servers and loads the first scene.</summary>
+	public static void Start(string dataFolder)
+	{
+		Setup(dataFolder);
+		StartServers(dataFolder);
+		EngineHost.LoadFirstScene();
+		EngineHost.RunFrames(Commands.SETTLE_FRAMES);
+	}
+
+	public static void Stop()
+	{
+		EngineHost.Quit();
+		if (s_webServer != null)
+		{
+			s_webServer.Stop();
+			s_multiplayerServer.Stop();
+		}
+	}
+
+	/// <summary>The engine stand-in and the scene table, without servers (tests start those they need).</summary>
+	public static void Setup(string dataFolder)
+	{
+		Directory.CreateDirectory(dataFolder);
+		EngineHost.Setup(dataFolder, FindResources(), SCREEN_WIDTH, SCREEN_HEIGHT);
+		EngineHost.Scenes.Clear();
+		RegisterScenes();
+	}
+
+	public static void StartServers(string dataFolder)
+	{
+		s_webServer = WebServer.Start(0, dataFolder);
+		s_multiplayerServer = MultiplayerServer.Start();
+	}
+
+	/// <summary>The Resources/ folder of the checkout: beside the program, or above the current folder.</summary>
+	public static string FindResources()
+	{
+		foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+			{
+				string candidate = Path.Combine(dir.FullName, "Resources");
+				if (Directory.Exists(Path.Combine(candidate, "Languages")))
+				{
+					return candidate;
+				}
+			}
+		}
+		throw new DirectoryNotFoundException("Resources/ not found above " + AppContext.BaseDirectory);
+	}
+
+	static void RegisterScenes()
+	{
+		EngineHost.AddScene(FIRST_SCENE, () => Screen<RRIntroController>());
+		EngineHost.AddScene("main_menu", () => Screen<RRMainMenuController>());
+		EngineHost.AddScene("select_vehicle", () => Screen<RRVehicleSelectController>());
+		EngineHost.AddScene("upgrade_vehicle", () => Screen<RRVehicleUpgradeController>());
+		EngineHost.AddScene("select_course", () => Screen<RRTrackSelectionController>());
+		EngineHost.AddScene("congratulations", () => Screen<RRCongratsController>());
+		EngineHost.AddScene("drift_battle", () => Screen<RRDriftBattleController>());
+		EngineHost.AddScene("game_options", () => Screen<RRGameSettingsController>());
+		EngineHost.AddScene("leaderboards", () => Screen<RRLeaderboardsController>());
+		EngineHost.AddScene("multiplayer", () => Screen<RRMMController>());
+		EngineHost.AddScene("race_results", () => Screen<RRRaceResultController>());
+		EngineHost.AddScene("shop", () => Screen<RRShopController>());
+		EngineHost.AddScene("extra", () => Screen<RRExtraController>());
+		EngineHost.AddScene("upgrade", () => Screen<RRUpgradeController>());
+		EngineHost.AddScene("dummy_loader", () => { Managers(); new GameObject("DummyLoader").AddComponent<RRDummyLoader>(); });
+		foreach (string suffix in new[] { string.Empty, "_lowres", "_large" })
+		{
+			EngineHost.AddScene("tutorial" + suffix, Track);
+			for (int i = 1; i <= TRACK_COUNT; i++)
+			{
+				EngineHost.AddScene("track_" + i + suffix, Track);
+			}
+		}
+	}
+
+	/// <summary>A menu scene: the managers and the screen's controller on its own root object.</summary>
+	static void Screen<T>() where T : MonoBehaviour
+	{
+		Managers();
+		new GameObject(typeof(T).Name).AddComponent<T>();
+	}
+
+	/// <summary>A race scene: managers, the main camera, the in-game HUD and GameController.</summary>
+	static void Track()
+	{
+		Managers();
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		new GameObject("HUDController").AddComponent<HUDController>();
+		new GameObject("GameController").AddComponent<GameController>();
+	}
+
+	/// <summary>
+	/// The managers each scene holds: the ones that stay across loads are made only when none is there yet, the
+	/// per-scene ones (LevelLoading, ServerManager, IAPController) every time.
+	/// </summary>
+	static void Managers()
+	{
+		if (RRInput.Instance == null)
+		{
+			new GameObject("RRInput").AddComponent<RRInput>();
+		}
+		if (PluginsController.INSTANCE == null)
+		{
+			new GameObject("PluginsController").AddComponent<PluginsController>();
+		}
+		if (UISoundController.GetInstance() == null)
+		{
+			new GameObject("UISoundController").AddComponent<UISoundController>();
+		}
+		GameObject managers = new GameObject("Managers");
+		managers.AddComponent<LevelLoading>();
+		managers.AddComponent<ServerManager>();
+		managers.AddComponent<IAPController>();
+	}
+}

@@ -1,0 +1,13 @@
+public enum eCarVolumeType
+{
+	/// <summary>
+	/// One column per engine sound channel in GAME_SETTINGS.GetCarVolume.
+	/// </summary>
+	MotorOn,
+	MotorOff,
+	Rumble,
+	Exhaust,
+	Turbo,
+
+	qty
+}

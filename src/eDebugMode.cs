@@ -1,0 +1,10 @@
+public enum eDebugMode
+{
+	/// <summary>
+	/// None is normal play; RecordingAI drives with replay recording settings.
+	/// </summary>
+	None,
+	RecordingAI,
+
+	qty
+}

@@ -1,0 +1,132 @@
+// Stand-in for the maker's ad-mediation plug-in (RRMediation.RRMediationController: banner, full-screen, rewarded
+// video and offer-wall ads from several ad networks). No ad network is reachable here, so no ad ever loads:
+// asking for a rewarded video answers videoAdRequestFailedEevent, showing a video or the offer wall answers
+// videoAdRequestFailedEevent / offerRequestFailedEevent, a full-screen ad is not shown (ShowFullScreenAd false),
+// and no reward is ever given. The banner is only a kept state: shown when asked for, except in the full version.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using RRPlugin;
+using UnityEngine;
+
+namespace RRMediation
+{
+	public class RRMediationController
+	{
+		/// <summary>Set by the game for the full version: no banner is shown then.</summary>
+		public static bool IsFullVersion = false;
+
+		public static RRMediationController INSTANCE
+		{
+			get { return RRPlugins.GetInstance().MediationController; }
+		}
+
+		public static bool IsVaild()
+		{
+			return INSTANCE != null;
+		}
+
+		public event Action<int> rewardReceivedEvent;
+		public event Action videoAdReadyEevent;
+		public event Action videoAdRequestFailedEevent;
+		public event Action videoAdRequestCancelledEvent;
+		public event Action offerRequestFailedEevent;
+		public event Action fullscreenAdClosedEvent;
+
+		readonly Dictionary<eMediator, Hashtable> m_mediators = new Dictionary<eMediator, Hashtable>();
+
+		/// <summary>Whether a banner is up (kept state; nothing is drawn).</summary>
+		public bool BannerShown { get; private set; }
+
+		/// <summary>The cash a rewarded video would give: none, as no video loads.</summary>
+		public int RewardAmount
+		{
+			get { return 0; }
+		}
+
+		public void AddMediator(eMediator mediator, Hashtable settings)
+		{
+			m_mediators[mediator] = settings;
+		}
+
+		public void StartMediation(string configUrl)
+		{
+			Debug.Log("RRMediation: " + m_mediators.Count + " ad networks set, none reachable");
+		}
+
+		public bool IsImplemented()
+		{
+			return true;
+		}
+
+		public bool HasRewardSupport()
+		{
+			return true;
+		}
+
+		public bool IsVideoAdLoaded()
+		{
+			return false;
+		}
+
+		public void ShowBannerAd(bool top, bool blockLargeBanner = false)
+		{
+			BannerShown = !IsFullVersion;
+		}
+
+		public void CloseBannerAd()
+		{
+			BannerShown = false;
+		}
+
+		/// <param name="video">true: a rewarded video (answers videoAdRequestFailedEevent); false: a full-screen ad to preload.</param>
+		public void RequestRichMedia(bool video)
+		{
+			if (video)
+			{
+				VideoFailed();
+			}
+		}
+
+		public bool ShowFullScreenAd()
+		{
+			return false;
+		}
+
+		public void ShowFullScreenMediumAd()
+		{
+		}
+
+		public void CloseFullScreenAd()
+		{
+		}
+
+		public void ShowVideoAd()
+		{
+			VideoFailed();
+		}
+
+		/// <summary>Preloads the offer wall: nothing to load, the answer comes when it is shown.</summary>
+		public void RequestOffer()
+		{
+		}
+
+		public void ShowOffer()
+		{
+			Debug.Log("RRMediation: no offer wall available");
+			if (offerRequestFailedEevent != null)
+			{
+				offerRequestFailedEevent();
+			}
+		}
+
+		void VideoFailed()
+		{
+			Debug.Log("RRMediation: no video ad available");
+			if (videoAdRequestFailedEevent != null)
+			{
+				videoAdRequestFailedEevent();
+			}
+		}
+	}
+}
