@@ -49,7 +49,7 @@ public static class Host
 	public static void StartServers(string dataFolder)
 	{
 		s_webServer = WebServer.Start(0, dataFolder);
-		s_multiplayerServer = MultiplayerServer.Start();
+		s_multiplayerServer = MultiplayerServer.Start(KEYS.SERVER_PORT);
 	}
 
 	/// <summary>The Resources/ folder of the checkout: beside the program, or above the current folder.</summary>

@@ -3,19 +3,25 @@ using System;
 /// <summary>
 /// Addresses of the game's servers and the keys sent with requests. The server host comes from the
 /// environment variable RR_SERVER_HOST (default 127.0.0.1) and the web port of the leaderboard,
-/// e-mail and version services from RR_WEB_PORT (default 8480); both are read once, when KEYS is
+/// e-mail and version services from RR_WEB_PORT (default 8480), the multiplayer port from RR_MP_PORT
+/// (default 9933); all are read once, when KEYS is
 /// first used. The keys are placeholders of this build.
 /// </summary>
 public class KEYS
 {
 	private const string c_defaultServerHost = "127.0.0.1";
 	private const int c_defaultWebPort = 8480;
+	private const int c_defaultServerPort = 9933;
 
 	/// <summary>
 	/// Host of the leaderboard, e-mail, version and multiplayer servers.
 	/// </summary>
 	public static readonly string SERVER_HOST = GetServerHost();
-	private static readonly int WEB_PORT = GetWebPort();
+	/// <summary>
+	/// Port of the multiplayer server, from RR_MP_PORT.
+	/// </summary>
+	public static readonly int SERVER_PORT = GetPort("RR_MP_PORT", c_defaultServerPort);
+	private static readonly int WEB_PORT = GetPort("RR_WEB_PORT", c_defaultWebPort);
 	private static readonly string WEB_ROOT = "http://" + SERVER_HOST + ":" + WEB_PORT;
 
 	public static readonly string SCORE_URL_LIVE = WEB_ROOT + "/score";
@@ -45,14 +51,14 @@ public class KEYS
 		return string.IsNullOrEmpty(host) ? c_defaultServerHost : host.Trim();
 	}
 
-	private static int GetWebPort()
+	private static int GetPort(string setting, int defaultPort)
 	{
 		int port;
-		string value = Environment.GetEnvironmentVariable("RR_WEB_PORT");
+		string value = Environment.GetEnvironmentVariable(setting);
 		if (!string.IsNullOrEmpty(value) && int.TryParse(value.Trim(), out port) && port > 0 && port < 65536)
 		{
 			return port;
 		}
-		return c_defaultWebPort;
+		return defaultPort;
 	}
 }

@@ -36,9 +36,9 @@ public class OnlineConnectionManager : MonoBehaviour
 
     private static OnlineConnectionManager mInstance;
 
-    private string serverName = "203.0.113.10";
+    private string serverName = KEYS.SERVER_HOST;
 
-    private int serverPort = 9933;
+    private int serverPort = KEYS.SERVER_PORT;
 
     private string zone = "Driftoutlaw";
 

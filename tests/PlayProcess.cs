@@ -4,7 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 
-// The play processes share the multiplayer port that the game names, so tests run one at a time.
+// The play processes of one test may talk to each other (multiplayer), so tests run one at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Runs the start (play) as a person would: its own process, a data folder, typed commands.</summary>
@@ -40,6 +40,7 @@ public static class PlayProcess
 		info.ArgumentList.Add("--data");
 		info.ArgumentList.Add(dataFolder);
 		info.Environment["RR_WEB_PORT"] = FreePort().ToString();
+		info.Environment["RR_MP_PORT"] = FreePort().ToString();
 		using (Process process = Process.Start(info))
 		{
 			var log = process.StandardError.ReadToEndAsync();
