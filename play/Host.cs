@@ -110,6 +110,11 @@ public static class Host
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
+		// The track's content (road, checkpoints, scenery) is not written: only its "environment" root with the two
+		// start places that the level parser looks for.
+		GameObject environment = new GameObject("environment");
+		new GameObject("start_01").transform.parent = environment.transform;
+		new GameObject("start_02").transform.parent = environment.transform;
 		new GameObject("HUDController").AddComponent<HUDController>();
 		new GameObject("GameController").AddComponent<GameController>();
 	}
