@@ -167,9 +167,25 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- log
 
+		// One line each: an exception as its type, message and innermost place in the game's code; line breaks
+		// become " | ".
 		internal static void WriteLog(string prefix, object message)
 		{
-			string line = prefix + (message == null ? "Null" : message.ToString());
+			string text;
+			Exception e = message as Exception;
+			if (e != null)
+			{
+				string place = "";
+				foreach (string frame in (e.StackTrace ?? "").Split('\n'))
+				{
+					string f = frame.Trim();
+					if (place.Length == 0) place = f;
+					if (!f.StartsWith("at UnityEngine.") && !f.StartsWith("at System.")) { place = f; break; }
+				}
+				text = e.GetType().FullName + ": " + e.Message + (place.Length > 0 ? " " + place : "");
+			}
+			else text = message == null ? "Null" : message.ToString();
+			string line = prefix + text.Replace("\r\n", " | ").Replace("\n", " | ").Replace("\r", " | ");
 			Console.Error.WriteLine(line);
 			lock (LogLines)
 			{
