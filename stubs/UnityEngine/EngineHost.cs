@@ -415,13 +415,11 @@ namespace UnityEngine
 			return s_componentTypes.TryGetValue(name, out found) ? found : null;
 		}
 
-		internal static Component AddComponent(GameObject go, Type type, bool withRequired)
+		// The components that [RequireComponent] names come first, as in Unity.
+		internal static Component AddComponent(GameObject go, Type type)
 		{
-			if (withRequired)
-			{
-				foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-					if (rc.m_Type0 != null && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0, true);
-			}
+			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (rc.m_Type0 != null && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = go;
 			go.m_components.Add(c);

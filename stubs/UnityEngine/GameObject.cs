@@ -99,7 +99,7 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
-			return EngineHost.AddComponent(this, componentType, true);
+			return EngineHost.AddComponent(this, componentType);
 		}
 
 		// By class name; an unknown name logs an error and gives null, as in Unity 4.
