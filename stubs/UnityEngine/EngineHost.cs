@@ -167,9 +167,25 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- log
 
+		// One line each: an exception as its type, message and innermost place in the game's code; line breaks
+		// become " | ".
 		internal static void WriteLog(string prefix, object message)
 		{
-			string line = prefix + (message == null ? "Null" : message.ToString());
+			string text;
+			Exception e = message as Exception;
+			if (e != null)
+			{
+				string place = "";
+				foreach (string frame in (e.StackTrace ?? "").Split('\n'))
+				{
+					string f = frame.Trim();
+					if (place.Length == 0) place = f;
+					if (!f.StartsWith("at UnityEngine.") && !f.StartsWith("at System.")) { place = f; break; }
+				}
+				text = e.GetType().FullName + ": " + e.Message + (place.Length > 0 ? " " + place : "");
+			}
+			else text = message == null ? "Null" : message.ToString();
+			string line = prefix + text.Replace("\r\n", " | ").Replace("\n", " | ").Replace("\r", " | ");
 			Console.Error.WriteLine(line);
 			lock (LogLines)
 			{
@@ -399,13 +415,11 @@ namespace UnityEngine
 			return s_componentTypes.TryGetValue(name, out found) ? found : null;
 		}
 
-		internal static Component AddComponent(GameObject go, Type type, bool withRequired)
+		// The components that [RequireComponent] names come first, as in Unity.
+		internal static Component AddComponent(GameObject go, Type type)
 		{
-			if (withRequired)
-			{
-				foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-					if (rc.m_Type0 != null && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0, true);
-			}
+			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (rc.m_Type0 != null && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = go;
 			go.m_components.Add(c);
