@@ -111,10 +111,18 @@ public static class Host
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		// The track's content (road, checkpoints, scenery) is not written: only its "environment" root with the two
-		// start places that the level parser looks for.
+		// start places that the level parser looks for, on a flat ground that the wheels find.
 		GameObject environment = new GameObject("environment");
-		new GameObject("start_01").transform.parent = environment.transform;
-		new GameObject("start_02").transform.parent = environment.transform;
+		BoxCollider ground = new GameObject("ground").AddComponent<BoxCollider>();
+		ground.transform.parent = environment.transform;
+		ground.size = new Vector3(1000f, 1f, 1000f);
+		ground.center = new Vector3(0f, -0.5f, 0f);
+		GameObject start1 = new GameObject("start_01");
+		start1.transform.parent = environment.transform;
+		start1.transform.position = new Vector3(-2f, 0.5f, 0f);
+		GameObject start2 = new GameObject("start_02");
+		start2.transform.parent = environment.transform;
+		start2.transform.position = new Vector3(2f, 0.5f, 0f);
 		new GameObject("HUDController").AddComponent<HUDController>();
 		new GameObject("GameController").AddComponent<GameController>();
 	}

@@ -247,7 +247,8 @@ public class CONST
 	/// Physics steps run at the engine's fixed step, so frame-based amounts need no scaling.
 	/// </summary>
 	public static float FIXED_UPDATE_RATIO = 1f;
-	public static bool USE_WHEEL_COLLIDERS = false;
+	// The wheels, suspension and skid marks read their wheel colliders, so the cars always get them.
+	public static bool USE_WHEEL_COLLIDERS = true;
 	/// <summary>
 	/// Speed (MySpeed units) at which speed-scaled effects reach their full size.
 	/// </summary>
