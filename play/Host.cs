@@ -111,7 +111,8 @@ public static class Host
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		// The track's content (road, checkpoints, scenery) is not written: only its "environment" root with the two
-		// start places that the level parser looks for, on a flat ground that the wheels find.
+		// start places and a replay camera place that the level parser looks for, on a flat ground that the wheels
+		// find.
 		GameObject environment = new GameObject("environment");
 		BoxCollider ground = new GameObject("ground").AddComponent<BoxCollider>();
 		ground.transform.parent = environment.transform;
@@ -123,6 +124,10 @@ public static class Host
 		GameObject start2 = new GameObject("start_02");
 		start2.transform.parent = environment.transform;
 		start2.transform.position = new Vector3(2f, 0.5f, 0f);
+		GameObject replayCamera = new GameObject("camera_place_01");
+		replayCamera.transform.parent = environment.transform;
+		replayCamera.transform.position = new Vector3(0f, 5f, -20f);
+		new GameObject("replay_camera").transform.parent = replayCamera.transform;
 		new GameObject("HUDController").AddComponent<HUDController>();
 		new GameObject("GameController").AddComponent<GameController>();
 	}
