@@ -14,7 +14,7 @@ public static class Commands
 
 	public const string HELP =
 		"tap PATH            tap a button or toggle (PATH: its path, or the end of it)\n" +
-		"slider PATH VALUE   set a slider to VALUE (0..1)\n" +
+		"slider PATH VALUE   drag a slider to VALUE (0..1) and let go\n" +
 		"key KEY             press and release a key (KeyCode name, e.g. Escape, Return, LeftArrow)\n" +
 		"hold KEY / release KEY   keep a key down / let it go\n" +
 		"type TEXT           type TEXT into the open on-screen keyboard and close it\n" +
@@ -106,7 +106,14 @@ public static class Commands
 			output.WriteLine("no slider at '" + rest + "'");
 			return;
 		}
+		// As a finger does: press the slider, move it to the value, let go.
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.evt = POINTER_INFO.INPUT_EVENT.PRESS;
+		slider.OnInput(ref ptr);
 		slider.Value = float.Parse(rest.Substring(split + 1), CultureInfo.InvariantCulture);
+		ptr = new POINTER_INFO();
+		ptr.evt = POINTER_INFO.INPUT_EVENT.RELEASE;
+		slider.OnInput(ref ptr);
 		EngineHost.RunFrames(SETTLE_FRAMES);
 		output.WriteLine("slider " + PathOf(go) + " = " + slider.Value);
 	}
@@ -182,7 +189,8 @@ public static class Commands
 			SpriteRoot control = go.GetComponent<SpriteRoot>();
 			if (control != null && !control.IsHidden() && (control is UIButton || control is UIStateToggleBtn || control is UISlider))
 			{
-				output.WriteLine("  control " + PathOf(go) + (control is UIStateToggleBtn ? " [" + ((UIStateToggleBtn)control).StateName + "]" : string.Empty));
+				output.WriteLine("  control " + PathOf(go) + (control is UIStateToggleBtn ? " [" + ((UIStateToggleBtn)control).StateName + "]" : string.Empty)
+					+ (control is UISlider ? " [" + ((UISlider)control).Value.ToString("0.##", CultureInfo.InvariantCulture) + "]" : string.Empty));
 			}
 		}
 	}

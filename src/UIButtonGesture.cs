@@ -102,6 +102,8 @@ public class UIButtonGesture : MonoBehaviour
 
             // Show the new state
             m_currentState = m_stateList[key];
+            if (state == eButtonState.Hover) SetHover();
+            else if (state == eButtonState.Normal) SetNormal();
         }
     }
 
