@@ -73,7 +73,7 @@ public static class Host
 	{
 		EngineHost.AddScene(FIRST_SCENE, () => Screen<RRIntroController>());
 		EngineHost.AddScene("main_menu", () => Screen<RRMainMenuController>());
-		EngineHost.AddScene("select_vehicle", () => Screen<RRVehicleSelectController>());
+		EngineHost.AddScene("select_vehicle", () => { Showroom(); Screen<RRVehicleSelectController>(); });
 		EngineHost.AddScene("upgrade_vehicle", () => Screen<RRVehicleUpgradeController>());
 		EngineHost.AddScene("select_course", () => Screen<RRTrackSelectionController>());
 		EngineHost.AddScene("congratulations", () => Screen<RRCongratsController>());
@@ -101,6 +101,17 @@ public static class Host
 	{
 		Managers();
 		new GameObject(typeof(T).Name).AddComponent<T>();
+	}
+
+	/// <summary>The car showroom's stage: the car holder, its tarp, the 3D camera and the camera's marker.</summary>
+	static void Showroom()
+	{
+		new GameObject("PLACE_HOLDER");
+		new GameObject("CAR_TARP");
+		new GameObject("Iphone_0001_cam");
+		GameObject camera = new GameObject("3DCamera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<IndexToFOV>();
 	}
 
 	/// <summary>A race scene: managers, the main camera, the in-game HUD and GameController.</summary>

@@ -41,6 +41,15 @@ public class IAPController : MonoBehaviour
 		RRAdNetworkMediationManager.houseAdIAPSuccess += HandlehouseAdIAPSuccess;
 	}
 
+	// A controller that goes with its scene stops listening to the store, so each purchase is granted once.
+	void OnDestroy ()
+	{
+		RRIAP.OnProductPurchasedEvent -= purchaseSuccessful;
+		RRIAP.OnProductRestoredEvent -= queryInventorySucceededEvent;
+		RRIAP.OnProductRestoreFailedEvent -= queryInventoryFailedEvent;
+		RRAdNetworkMediationManager.houseAdIAPSuccess -= HandlehouseAdIAPSuccess;
+	}
+
 	void HandlehouseAdIAPSuccess (string obj)
 	{
 		purchaseSuccessful(obj, 1);

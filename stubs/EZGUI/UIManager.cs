@@ -87,9 +87,11 @@ public class UIManager : MonoBehaviour
 		UnlockInput();
 	}
 
+	// Lets input through again: no lock left, and no block (the game blocks input, then clears the lock to end it).
 	public void ClearInputLock()
 	{
 		m_lockCount = 0;
+		blockInput = false;
 	}
 
 	// True when this scene's manager refuses pointer input. Asking does not create a manager.

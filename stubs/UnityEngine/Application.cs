@@ -49,9 +49,10 @@ namespace UnityEngine
 		}
 
 		// Nothing is drawn, so no screenshot file is written.
+		// As on a device, the frame goes to a PNG under persistentDataPath; nothing is drawn, so the frame is blank.
 		public static void CaptureScreenshot(string filename)
 		{
-			Debug.Log("CaptureScreenshot: " + filename + " (nothing is drawn; no file written)");
+			System.IO.File.WriteAllBytes(System.IO.Path.Combine(persistentDataPath, filename), new Texture2D(Screen.width, Screen.height).EncodeToPNG());
 		}
 
 		public static void Quit()
