@@ -4,6 +4,7 @@
 // scenes hold GameController, the in-game HUD and a main camera; their content (road, cars, scenery) is not written.
 using System;
 using System.IO;
+using System.Net.Sockets;
 using Servers;
 using UnityEngine;
 
@@ -33,6 +34,9 @@ public static class Host
 		if (s_webServer != null)
 		{
 			s_webServer.Stop();
+		}
+		if (s_multiplayerServer != null)
+		{
 			s_multiplayerServer.Stop();
 		}
 	}
@@ -49,7 +53,15 @@ public static class Host
 	public static void StartServers(string dataFolder)
 	{
 		s_webServer = WebServer.Start(0, dataFolder);
-		s_multiplayerServer = MultiplayerServer.Start(KEYS.SERVER_PORT);
+		// A second play on the same port uses the server that the first one runs.
+		try
+		{
+			s_multiplayerServer = MultiplayerServer.Start(KEYS.SERVER_PORT);
+		}
+		catch (SocketException e) when (e.SocketErrorCode == SocketError.AddressAlreadyInUse)
+		{
+			Console.Error.WriteLine("[mp-server] port " + KEYS.SERVER_PORT + " in use: using the server that runs there");
+		}
 	}
 
 	/// <summary>The Resources/ folder of the checkout: beside the program, or above the current folder.</summary>
