@@ -104,6 +104,7 @@ public class RRMMController : UIBase
         ConfigButton();
         ConfigMisc();
         InitialSimulation();
+        UpdatePlayerInfo();
 
 
     }

@@ -134,7 +134,7 @@ public class UIButtonGesture : MonoBehaviour
             // Remembers the last press, move or drag so the release can tell whether it ended a
             // press or drag.
             lastEvent = ptr.evt;
-            if (state == eButtonState.None)
+            if (state != eButtonState.Hover)
             {
                 SetHover();
             }
