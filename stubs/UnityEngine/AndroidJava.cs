@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: AndroidJavaObject, AndroidJavaClass (there is no Java runtime here: every call
-// is logged and answers the default value of the type asked; a Java object asked for is a blank one, as a device
-// always has its activity and services).
+// is logged and answers the default value of the type asked; a Java object asked for is a stand-in object of its own,
+// as the activity and the objects it hands out always exist on a device).
 using System;
 
 namespace UnityEngine
@@ -22,12 +22,20 @@ namespace UnityEngine
 		public T Get<T>(string fieldName) { Log("Get", fieldName); return Answer<T>(fieldName); }
 		public T GetStatic<T>(string fieldName) { Log("GetStatic", fieldName); return Answer<T>(fieldName); }
 
-		static T Answer<T>(string member)
+		T Answer<T>(string member)
 		{
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(member) : default(T);
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_className + "." + member);
+			return default(T);
 		}
 
-		void Log(string what, string member) { Debug.Log("AndroidJavaObject." + what + " " + m_className + "." + member + ": no Java runtime"); }
+		// Each member is logged once, as some are polled every frame.
+		static readonly System.Collections.Generic.HashSet<string> s_logged = new System.Collections.Generic.HashSet<string>();
+
+		void Log(string what, string member)
+		{
+			string line = "AndroidJavaObject." + what + " " + m_className + "." + member + ": no Java runtime";
+			if (s_logged.Add(line)) Debug.Log(line);
+		}
 
 		public void Dispose() { }
 	}
