@@ -133,9 +133,9 @@ public static class Host
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
-		// The track's content (road, checkpoints, scenery) is not written: only its "environment" root with the two
-		// start places and a replay camera place that the level parser looks for, on a flat ground that the wheels
-		// find.
+		// The track's content (road, scenery) is not written: only its "environment" root with what the level parser
+		// looks for (two start places, a loop of four checkpoints, a replay camera place) on a flat ground that the
+		// wheels find.
 		GameObject environment = new GameObject("environment");
 		BoxCollider ground = new GameObject("ground").AddComponent<BoxCollider>();
 		ground.transform.parent = environment.transform;
@@ -147,6 +147,14 @@ public static class Host
 		GameObject start2 = new GameObject("start_02");
 		start2.transform.parent = environment.transform;
 		start2.transform.position = new Vector3(2f, 0.5f, 0f);
+		Vector3[] checkpoints = { new Vector3(0f, 0.5f, 20f), new Vector3(30f, 0.5f, 50f), new Vector3(0f, 0.5f, 80f), new Vector3(-30f, 0.5f, 50f) };
+		for (int i = 0; i < checkpoints.Length; i++)
+		{
+			GameObject checkpoint = new GameObject("checkpoint_0" + (i + 1));
+			checkpoint.transform.parent = environment.transform;
+			checkpoint.transform.position = checkpoints[i];
+			new GameObject("checkpoint_trigger").transform.parent = checkpoint.transform;
+		}
 		GameObject replayCamera = new GameObject("camera_place_01");
 		replayCamera.transform.parent = environment.transform;
 		replayCamera.transform.position = new Vector3(0f, 5f, -20f);
