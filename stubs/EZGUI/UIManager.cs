@@ -81,9 +81,15 @@ public class UIManager : MonoBehaviour
 		}
 	}
 
-	// The game passes either value; both undo one LockInput here.
+	// false undoes one LockInput; true undoes them all (the race results lock input twice, through the count-up, and
+	// unlock it once when it is over).
 	public void UnlockInput(bool flag)
 	{
+		if (flag)
+		{
+			m_lockCount = 0;
+			return;
+		}
 		UnlockInput();
 	}
 

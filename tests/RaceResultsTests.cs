@@ -1,0 +1,75 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Race results (RRRaceResultController with SESSION, SCORE, ACHIEVEMENT and UNLOCKING): what a career race's
+/// figures pay and unlock, and the results screen reached from a race through play.
+/// </summary>
+public class RaceResultsTests
+{
+	static void Tap(string path)
+	{
+		Commands.Tap(path, TextWriter.Null);
+	}
+
+	[Fact]
+	public void GoldCareerRacePaysUnlocksAndSavesTheScore()
+	{
+		InProcess.Start();
+		PlayerProfile player = GameManager.Instance.Player;
+		GameManager.Instance.PlayMode = ePlayMode.playmode_career;
+		int index = TRACKS.GetCurrentTrackIndex();
+		eTrack track = TRACKS.GetCurrentTrack();
+		CONST.TRACK_TYPE = track;
+		TRACKS.InitTrackProperties(track, GAME_SETTINGS.GameDifficulty);
+		sTrackAchievementData goals = TRACKS.GetTrackAchievement(track);
+
+		// The figures GameController.UpdateScore leaves at a finish: a gold score, every goal of the track met but the
+		// damage one.
+		SESSION.Reset();
+		SESSION.VALID = true;
+		SESSION.STAT.TIME_LEFT = 20f;
+		SESSION.STAT.RACE_TIME = (int)goals.m_dataList[0];
+		SESSION.STAT.LONGEST_DRIFT = (int)goals.m_dataList[1];
+		SESSION.STAT.BEST_COMBO = (long)goals.m_dataList[2];
+		SESSION.STAT.VEHCLE_DMG = 40;
+		SESSION.STAT.PLAY_TIME = CONST.RACE_TIME - SESSION.STAT.TIME_LEFT;
+		long raceResult = 2L * CONST.GOLDEN_CUP_PTS;
+		SESSION.CompileRecordsFromStats(raceResult, TRACKS.GetTrackSpec(eTrack.current).m_moneyGain);
+		long total = SESSION.RECORD.TOTAL_SCORE;
+		Assert.Equal(raceResult + 20 * SESSION.TIME_PTS_PER_SECOND - (long)(0.4f * 0.05f * raceResult), total);
+		int money = player.Money;
+
+		Application.LoadLevel("race_results");
+		EngineHost.RunSeconds(4f);
+
+		// Paid once the count-up is over; the gold medal, the best score and four achievements are kept.
+		Assert.Equal(money + Mathf.Clamp(SESSION.RECORD.GAIN, 0, 6000 * GAME_SETTINGS.MONEY_FACTOR), player.Money);
+		Assert.Equal(eMedal.gold, SCORE.GetMedalByTrack(track));
+		Assert.Equal(total, SCORE.GetBestScoreByTrack(track));
+		Assert.Equal(4, ACHIEVEMENT.GetAchievementCount(track));
+		Assert.False(ACHIEVEMENT.IsDone(track, 1));
+
+		// Closing the medal popup unlocks the gold, silver and bronze upgrades of the track and the next track.
+		Tap("UIPopupLayer/UICloseBtn");
+		foreach (eUpgrade upgrade in UNLOCKING.UPGRADE_UNLOCK[index])
+		{
+			Assert.False(UNLOCKING.IsLocked(upgrade, eUpgradeStage.Stage2));
+		}
+		Assert.False(TRACKS.IsTrackLocked(index + 1));
+
+		// The unlock popups, then the leaderboard question, then the name entry; the score goes to the local list.
+		while (PopUpController.INSTANCE.currentPopUp == PopupType.PopupInfo && PopUpController.INSTANCE.IsPopupActive(false))
+		{
+			Tap("UIRoot/UIButtonLayer/UICloseBtn");
+		}
+		Tap("UIRoot/UIButtonLayer/UIRightBtn");
+		Commands.Run("type ACE", TextWriter.Null);
+		Tap("UIButtonLayer/UIConfirmBtn");
+		Assert.Equal("ACE", player.Name);
+		RecordTemplate best = (RecordTemplate)SCORE.GetLocalTrackScore(index)[0];
+		Assert.Equal("ACE", best.name);
+		Assert.Equal(total, best.score);
+	}
+}
