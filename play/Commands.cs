@@ -182,7 +182,7 @@ public static class Commands
 				output.WriteLine("  text    " + PathOf(go) + " = \"" + text.Text.Replace("\n", " ") + "\"");
 			}
 			TextMesh mesh = go.GetComponent<TextMesh>();
-			if (mesh != null && !string.IsNullOrEmpty(mesh.text))
+			if (mesh != null && text == null && !string.IsNullOrEmpty(mesh.text))
 			{
 				output.WriteLine("  text    " + PathOf(go) + " = \"" + mesh.text.Replace("\n", " ") + "\"");
 			}

@@ -96,10 +96,14 @@ public static class Host
 		}
 	}
 
-	/// <summary>A menu scene: the managers and the screen's controller on its own root object.</summary>
+	/// <summary>
+	/// A menu scene: the managers, the UI camera at the root (the screens and GameUtil look for a root camera named
+	/// "UICamera") and the screen's controller on its own root object.
+	/// </summary>
 	static void Screen<T>() where T : MonoBehaviour
 	{
 		Managers();
+		new GameObject("UICamera").AddComponent<Camera>();
 		new GameObject(typeof(T).Name).AddComponent<T>();
 	}
 

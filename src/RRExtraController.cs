@@ -956,6 +956,7 @@ public class RRExtraController : UIBase
         m_creditGO.SetActive(true);
         m_partnerGO.SetActive(false);
         m_soundFXGO.SetActive(false);
+        InitCredits();
     }
 
     private void SwitchToPartnerOptions()

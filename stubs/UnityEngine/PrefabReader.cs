@@ -3,7 +3,8 @@
 //   One object a line; indentation (tabs, or 2 spaces a level) gives the parent; '#' starts a comment line.
 //   Name  |  -Name (inactive)  |  Name : Component1, Component2(field=value, field2="a, b")
 // Component names are simple type names of Component types; Transform is implicit. Fields: public fields and
-// properties, and non-public [SerializeField] fields; values string (quotes optional), int, float, bool, enums.
+// properties, and non-public [SerializeField] fields; values string (quotes optional), int, float, bool, enums, and
+// art (a material, a texture...) by its Resources path (a blank placeholder when there is no such file).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -176,6 +177,7 @@ namespace UnityEngine
 			if (t == typeof(float)) { float f; if (!float.TryParse(s.TrimEnd('f', 'F'), NumberStyles.Float, inv, out f)) return false; v = f; return true; }
 			if (t == typeof(double)) { double d; if (!double.TryParse(s, NumberStyles.Float, inv, out d)) return false; v = d; return true; }
 			if (t == typeof(bool)) { bool b; if (!bool.TryParse(s, out b)) return false; v = b; return true; }
+			if (typeof(Object).IsAssignableFrom(t)) { v = Resources.Load(s, t); return v != null; }
 			if (t.IsEnum)
 			{
 				try { v = Enum.Parse(t, s.Replace("|", ","), true); return true; }

@@ -147,7 +147,8 @@ namespace UnityEngine
 				&& t != typeof(Object) && t != typeof(AssetBundle);
 		}
 
-		// A blank instance of an art type: Texture is made as a Texture2D; constructors that take sizes get 1.
+		// A blank instance of an art type: Texture is made as a Texture2D; constructors that take sizes get 1, a
+		// material gets a shader of its own name (a material asset always has one).
 		internal static Object MakePlaceholder(Type t, string name)
 		{
 			if (t == typeof(Texture)) t = typeof(Texture2D);
@@ -165,6 +166,7 @@ namespace UnityEngine
 					else if (pt == typeof(string)) args[i] = name;
 					else if (pt.IsValueType) args[i] = Activator.CreateInstance(pt);
 					else if (pt == t) { args = null; break; }
+					else if (pt == typeof(Shader)) args[i] = Shader.Find(name);
 					else args[i] = null;
 				}
 				if (args == null) continue;

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: TextMesh, Font, TextAnchor, TextAlignment (nothing is drawn; a text
-// mesh keeps its settings and gives an estimate of its text's size, used for its renderer's bounds).
+// mesh keeps its settings and gives an estimate of its text's size, used for its renderer's bounds; as in Unity, a
+// text mesh comes with its MeshRenderer).
 using System;
 using System.Text.RegularExpressions;
 
@@ -16,6 +17,7 @@ namespace UnityEngine
 		public Font(string name) { this.name = name; }
 	}
 
+	[RequireComponent(typeof(MeshRenderer))]
 	public class TextMesh : Component
 	{
 		public string text = "";
