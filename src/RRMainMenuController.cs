@@ -669,7 +669,6 @@ public class RRMainMenuController : UIBase
         RRInput.Instance.BindOkEvent(OnItemSelect);
         RRInput.Instance.BindUpdateEvent(OnXperiaUpdate);
         RRInput.Instance.BindCancelEvent(OnExitGame);
-        RRInput.Instance.BindDeviceBackEvent(OnExitGame);
     }
 
     protected override void OnDisableImpl()
@@ -683,7 +682,6 @@ public class RRMainMenuController : UIBase
         RRInput.Instance.UnbindOkEvent(OnItemSelect);
         RRInput.Instance.UnbindUpdateEvent(OnXperiaUpdate);
         RRInput.Instance.UnbindCancelEvent(OnExitGame);
-        RRInput.Instance.UnbindDeviceBackEvent(OnExitGame);
     }
 
     // events

@@ -7,8 +7,8 @@ public class MainMenuTests
 	{
 		string data = PlayProcess.NewDataFolder();
 
-		// The lite build labels multiplayer as the upgrade; the exit asks first and cancel stays.
-		var first = PlayProcess.Run(data, "tap UILeftBtn", "show", "tap UIExitBtn", "show", "tap UILeftBtn", "show");
+		// The lite build labels multiplayer as the upgrade; the back key asks to exit and cancel stays.
+		var first = PlayProcess.Run(data, "tap UILeftBtn", "show", "key Escape", "show", "tap UILeftBtn", "show");
 		Assert.Contains("UIButtonLayer/UIMultiplayerBtn/NORMAL = \"Upgrade\"", first.output);
 		Assert.Contains("UITextBody = \"DO YOU WANT TO QUIT THE GAME?\"", first.output);
 		string afterCancel = first.output.Substring(first.output.LastIndexOf("tapped"));
