@@ -108,6 +108,8 @@ public class MultiplayerTests
 		Assert.Equal(eAppType.full, CONST.APP_TYPE);
 
 		Assert.Contains("scene select_vehicle", Run("tap UILeftBtn", "tap UIButtonLayer/UIMultiplayerBtn"));
+		// The showroom's first-visit tip, when it shows, is closed as a person would.
+		Run("tap UIRoot/UIButtonLayer/UICloseBtn");
 		Application.LoadLevel("multiplayer");
 		EngineHost.RunFrames(Commands.SETTLE_FRAMES);
 		Assert.Equal("multiplayer", EngineHost.CurrentScene);

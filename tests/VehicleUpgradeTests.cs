@@ -13,7 +13,6 @@ public class VehicleUpgradeTests
 			"tap UIPerfModsBtn",
 			"tap UIRoot/UIButtonLayer/UICloseBtn",
 			"slider UIAccelerationSlider 0.8",
-			"tap UIAccelerationSlider",
 			"tap UIDynoBtn",
 			"show",
 			"tap UIDynoCloseBtn",
