@@ -4,6 +4,7 @@
 // scenes hold GameController, the in-game HUD and a main camera; their content (road, cars, scenery) is not written.
 using System;
 using System.IO;
+using System.Net.Sockets;
 using Servers;
 using UnityEngine;
 
@@ -33,6 +34,9 @@ public static class Host
 		if (s_webServer != null)
 		{
 			s_webServer.Stop();
+		}
+		if (s_multiplayerServer != null)
+		{
 			s_multiplayerServer.Stop();
 		}
 	}
@@ -49,7 +53,15 @@ public static class Host
 	public static void StartServers(string dataFolder)
 	{
 		s_webServer = WebServer.Start(0, dataFolder);
-		s_multiplayerServer = MultiplayerServer.Start(KEYS.SERVER_PORT);
+		// A second play on the same port uses the server that the first one runs.
+		try
+		{
+			s_multiplayerServer = MultiplayerServer.Start(KEYS.SERVER_PORT);
+		}
+		catch (SocketException e) when (e.SocketErrorCode == SocketError.AddressAlreadyInUse)
+		{
+			Console.Error.WriteLine("[mp-server] port " + KEYS.SERVER_PORT + " in use: using the server that runs there");
+		}
 	}
 
 	/// <summary>The Resources/ folder of the checkout: beside the program, or above the current folder.</summary>
@@ -73,7 +85,7 @@ public static class Host
 	{
 		EngineHost.AddScene(FIRST_SCENE, () => Screen<RRIntroController>());
 		EngineHost.AddScene("main_menu", () => Screen<RRMainMenuController>());
-		EngineHost.AddScene("select_vehicle", () => Screen<RRVehicleSelectController>());
+		EngineHost.AddScene("select_vehicle", () => { Showroom(); Screen<RRVehicleSelectController>(); });
 		EngineHost.AddScene("upgrade_vehicle", () => Screen<RRVehicleUpgradeController>());
 		EngineHost.AddScene("select_course", () => Screen<RRTrackSelectionController>());
 		EngineHost.AddScene("congratulations", () => Screen<RRCongratsController>());
@@ -107,6 +119,17 @@ public static class Host
 		new GameObject(typeof(T).Name).AddComponent<T>();
 	}
 
+	/// <summary>The car showroom's stage: the car holder, its tarp, the 3D camera and the camera's marker.</summary>
+	static void Showroom()
+	{
+		new GameObject("PLACE_HOLDER");
+		new GameObject("CAR_TARP");
+		new GameObject("Iphone_0001_cam");
+		GameObject camera = new GameObject("3DCamera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<IndexToFOV>();
+	}
+
 	/// <summary>A race scene: managers, the main camera, the in-game HUD and GameController.</summary>
 	static void Track()
 	{
@@ -114,6 +137,19 @@ public static class Host
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
+		// The track's content (road, checkpoints, scenery) is not written: only its "environment" root with the two
+		// start places that the level parser looks for, on a flat ground that the wheels find.
+		GameObject environment = new GameObject("environment");
+		BoxCollider ground = new GameObject("ground").AddComponent<BoxCollider>();
+		ground.transform.parent = environment.transform;
+		ground.size = new Vector3(1000f, 1f, 1000f);
+		ground.center = new Vector3(0f, -0.5f, 0f);
+		GameObject start1 = new GameObject("start_01");
+		start1.transform.parent = environment.transform;
+		start1.transform.position = new Vector3(-2f, 0.5f, 0f);
+		GameObject start2 = new GameObject("start_02");
+		start2.transform.parent = environment.transform;
+		start2.transform.position = new Vector3(2f, 0.5f, 0f);
 		new GameObject("HUDController").AddComponent<HUDController>();
 		new GameObject("GameController").AddComponent<GameController>();
 	}
