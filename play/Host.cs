@@ -95,7 +95,8 @@ public static class Host
 		EngineHost.AddScene("multiplayer", () => Screen<RRMMController>());
 		EngineHost.AddScene("race_results", () => Screen<RRRaceResultController>());
 		EngineHost.AddScene("shop", () => Screen<RRShopController>());
-		EngineHost.AddScene("extra", () => Screen<RRExtraController>());
+		// The credits' touch area is measured through the scene's root camera named "UICamera" (GameUtil).
+		EngineHost.AddScene("extra", () => { Screen<RRExtraController>(); new GameObject("UICamera").AddComponent<Camera>(); });
 		EngineHost.AddScene("upgrade", () => Screen<RRUpgradeController>());
 		EngineHost.AddScene("dummy_loader", () => { Managers(); new GameObject("DummyLoader").AddComponent<RRDummyLoader>(); });
 		foreach (string suffix in new[] { string.Empty, "_lowres", "_large" })
@@ -108,14 +109,10 @@ public static class Host
 		}
 	}
 
-	/// <summary>
-	/// A menu scene: the managers, the UI camera at the root (the screens and GameUtil look for a root camera named
-	/// "UICamera") and the screen's controller on its own root object.
-	/// </summary>
+	/// <summary>A menu scene: the managers and the screen's controller on its own root object.</summary>
 	static void Screen<T>() where T : MonoBehaviour
 	{
 		Managers();
-		new GameObject("UICamera").AddComponent<Camera>();
 		new GameObject(typeof(T).Name).AddComponent<T>();
 	}
 

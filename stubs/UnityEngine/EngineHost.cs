@@ -30,6 +30,10 @@ namespace UnityEngine
 		// reads PlayerPrefs from the data folder. The scene table is kept.
 		public static void Setup(string dataFolder, string resourcesFolder, int screenWidth, int screenHeight)
 		{
+			// The objects of a previous start go as at the end of a run (OnDisable, OnDestroy), so that they leave no
+			// handlers behind in the game's static events.
+			foreach (GameObject go in s_objects.ToArray())
+				if (!go.m_destroyed && go.transform.m_parent == null) DestroyNow(go);
 			foreach (GameObject go in s_objects.ToArray()) MarkDestroyed(go);
 			s_objects.Clear();
 			s_behaviours.Clear();
