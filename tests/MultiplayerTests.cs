@@ -93,9 +93,7 @@ public class MultiplayerTests
 	{
 		Environment.SetEnvironmentVariable("RR_WEB_PORT", FreePort().ToString());
 		Environment.SetEnvironmentVariable("RR_MP_PORT", FreePort().ToString());
-		Host.Setup(PlayProcess.NewDataFolder());
-		EngineHost.LoadFirstScene();
-		EngineHost.RunFrames(Commands.SETTLE_FRAMES);
+		InProcess.Start();
 		RRIAP.TestAnswerPaid = true;
 		try
 		{

@@ -30,6 +30,9 @@ namespace UnityEngine
 		// reads PlayerPrefs from the data folder. The scene table is kept.
 		public static void Setup(string dataFolder, string resourcesFolder, int screenWidth, int screenHeight)
 		{
+			// An earlier start's objects go as at a quit (OnDisable, OnDestroy), so that they leave the game's static events.
+			foreach (GameObject go in s_objects.ToArray())
+				if (go.m_inScene && go.transform.m_parent == null) DestroyNow(go);
 			foreach (GameObject go in s_objects.ToArray()) MarkDestroyed(go);
 			s_objects.Clear();
 			s_behaviours.Clear();
