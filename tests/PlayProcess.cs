@@ -29,6 +29,12 @@ public static class PlayProcess
 	/// <summary>Runs play on the data folder with the commands, each on its own line; returns what it printed.</summary>
 	public static (string output, string log) Run(string dataFolder, params string[] commands)
 	{
+		return RunWith(null, dataFolder, commands);
+	}
+
+	/// <summary>Run, with settings ("NAME=value") added to play's environment.</summary>
+	public static (string output, string log) RunWith(string[] settings, string dataFolder, params string[] commands)
+	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet")
 		{
 			RedirectStandardInput = true,
@@ -41,6 +47,10 @@ public static class PlayProcess
 		info.ArgumentList.Add(dataFolder);
 		info.Environment["RR_WEB_PORT"] = FreePort().ToString();
 		info.Environment["RR_MP_PORT"] = FreePort().ToString();
+		foreach (string setting in settings ?? new string[0])
+		{
+			info.Environment[setting.Substring(0, setting.IndexOf('='))] = setting.Substring(setting.IndexOf('=') + 1);
+		}
 		using (Process process = Process.Start(info))
 		{
 			var log = process.StandardError.ReadToEndAsync();

@@ -49,8 +49,8 @@ namespace Servers
 			public string date { get; set; }
 		}
 
-		/// <summary>The version served by /version; a test serves a newer one to see the update popup.</summary>
-		public string Version = "1.0";
+		/// <summary>The version served by /version: the setting RR_SERVED_VERSION, else 1.0; a newer one than the game's shows its update popup.</summary>
+		public string Version = Environment.GetEnvironmentVariable("RR_SERVED_VERSION") ?? "1.0";
 		public string AppUrl = "https://play.google.com/store";
 		/// <summary>The platform ids (VersionCheck: CONST.APP_PLATFORM, or "amazon") and type ids (CONST.APP_VERSION_TYPE) listed.</summary>
 		public string[] Platforms = { "android", "amazon" };
