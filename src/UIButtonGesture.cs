@@ -102,6 +102,8 @@ public class UIButtonGesture : MonoBehaviour
 
             // Show the new state
             m_currentState = m_stateList[key];
+            if (state == eButtonState.Hover) SetHover();
+            else if (state == eButtonState.Normal) SetNormal();
         }
     }
 
@@ -134,7 +136,7 @@ public class UIButtonGesture : MonoBehaviour
             // Remembers the last press, move or drag so the release can tell whether it ended a
             // press or drag.
             lastEvent = ptr.evt;
-            if (state == eButtonState.None)
+            if (state != eButtonState.Hover)
             {
                 SetHover();
             }
