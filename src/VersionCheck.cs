@@ -176,11 +176,11 @@ public class VersionCheck : MonoBehaviour
             {
                 PopUpController.INSTANCE.ShowInfoPopup(Language.Get("popup_app_update"), Language.Get("popup_app_update_content"), this, "GotoMarket", false);
             }
-            else if (serverMinor > baseMinor)
+            else if (serverMajor == baseMajor && serverMinor > baseMinor)
             {
                 PopUpController.INSTANCE.ShowInfoPopup(Language.Get("popup_app_update"), Language.Get("popup_app_update_content"), this, "GotoMarket", false);
             }
-            else if (serverTest > baseTest)
+            else if (serverMajor == baseMajor && serverMinor == baseMinor && serverTest > baseTest)
             {
                 PopUpController.INSTANCE.ShowInfoPopup(Language.Get("popup_app_update"), Language.Get("popup_app_update_content"), this, "GotoMarket", false);
             }

@@ -643,7 +643,7 @@ namespace UnityEngine
 			if (atEnd || co.m_yieldFrame >= Time.s_frameCount) return false;
 			if (w is WaitForSeconds) return Time.s_time >= co.m_resumeTime;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
-			if (w is WWW) return ((WWW)w).isDone;
+			if (w is WWW) return ((WWW)w).WaitFrame();
 			if (w is Coroutine) return ((Coroutine)w).m_done;
 			return true;
 		}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: WWW and WWWForm. A WWW fetches its address for real in the background
 // (System.Net.Http; a WWWForm makes it a form POST; file:// and plain paths are read from disk); a coroutine that
-// yields it resumes once it is done. Asset bundles can't be had here, so assetBundle is null.
+// yields it resumes once it is done; the host runs frames faster than real time, so a frame that a coroutine spends
+// waiting on one lasts up to its real length (WaitFrame). Asset bundles can't be had here, so assetBundle is null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -89,6 +90,12 @@ namespace UnityEngine
 		public string url { get { return m_url; } }
 
 		public bool isDone { get { return m_task.IsCompleted; } }
+
+		// Waits for the answer for up to the real length of a frame; true when done.
+		internal bool WaitFrame()
+		{
+			return m_task.Wait(TimeSpan.FromSeconds(EngineHost.FrameStep));
+		}
 
 		// Null while loading and after success.
 		public string error { get { return isDone ? m_error : null; } }

@@ -1,0 +1,20 @@
+using Xunit;
+
+public class VersionCheckTests
+{
+	const string UPDATE = "UITextTitle = \"Update available\"";
+
+	[Fact]
+	public void NewerServedVersionShowsTheUpdatePopupAndAnOlderOneDoesNot()
+	{
+		var newer = PlayProcess.RunWith(new[] { "RR_SERVED_VERSION=1.1" }, PlayProcess.NewDataFolder(),
+			"show",
+			"tap UIRoot/UIButtonLayer/UICloseBtn");
+		Assert.Contains(UPDATE, newer.output);
+		Assert.Contains("OpenURL: https://play.google.com/store", newer.log);
+
+		var older = PlayProcess.RunWith(new[] { "RR_SERVED_VERSION=0.9" }, PlayProcess.NewDataFolder(), "show");
+		Assert.Contains("using latest version: 0.9", older.log);
+		Assert.DoesNotContain(UPDATE, older.output);
+	}
+}
