@@ -93,9 +93,7 @@ public class MultiplayerTests
 	{
 		Environment.SetEnvironmentVariable("RR_WEB_PORT", FreePort().ToString());
 		Environment.SetEnvironmentVariable("RR_MP_PORT", FreePort().ToString());
-		Host.Setup(PlayProcess.NewDataFolder());
-		EngineHost.LoadFirstScene();
-		EngineHost.RunFrames(Commands.SETTLE_FRAMES);
+		InProcess.Start();
 		RRIAP.TestAnswerPaid = true;
 		try
 		{
@@ -108,6 +106,8 @@ public class MultiplayerTests
 		Assert.Equal(eAppType.full, CONST.APP_TYPE);
 
 		Assert.Contains("scene select_vehicle", Run("tap UILeftBtn", "tap UIButtonLayer/UIMultiplayerBtn"));
+		// The showroom's first-visit tip, when it shows, is closed as a person would.
+		Run("tap UIRoot/UIButtonLayer/UICloseBtn");
 		Application.LoadLevel("multiplayer");
 		EngineHost.RunFrames(Commands.SETTLE_FRAMES);
 		Assert.Equal("multiplayer", EngineHost.CurrentScene);
