@@ -72,4 +72,30 @@ public class RaceResultsTests
 		Assert.Equal("ACE", best.name);
 		Assert.Equal(total, best.score);
 	}
+
+	[Fact]
+	public void CareerRaceEndsInResultsAndTheScoreGoesToTheLeaderboard()
+	{
+		string data = PlayProcess.NewDataFolder();
+		var run = PlayProcess.Run(data,
+			"tap UIButtonLayer/UICareerBtn", "tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn",
+			"tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn",
+			// Resuming from a pause puts the race at the game's pace (double time); the time runs out, the replay
+			// plays, then the lite game's offer comes before the results.
+			"wait 15", "tap HUD_PAUSE_BG", "tap UI5ResumeGameBtn", "wait 450", "tap UILeftArrowBtn", "show",
+			// Submitting to the leaderboard asks for a name; an empty one is refused.
+			"tap UIRightBtn", "type ", "tap UIConfirmBtn", "show", "tap UICloseBtn", "type ACE", "tap UIConfirmBtn",
+			"show", "tap UIBotBar/UIRightArrowBtn");
+
+		string results = run.output.Substring(run.output.IndexOf("scene race_results"));
+		Assert.Contains("UITitleText = \"Race result\"", results);
+		Assert.Contains("1_TIME_LEFT/VALUE = \"00:00:00\"", results);
+		Assert.Contains("4_TOTAL_SCORE/VALUE = \"0\"", results);
+		Assert.Contains("UITextBody = \"DO YOU WANT YOUR SCORES TO BE SUBMITTED AUTOMATICALLY?\"", results);
+		Assert.Contains("UITextBody = \"This name is not valid.\"", results);
+		Assert.Contains("UITextNameValue = \"ACE\"", results);
+		Assert.Contains("scene select_course", results);
+		Assert.Contains("\"name\":\"ACE\"", File.ReadAllText(Path.Combine(data, "leaderboard.json")));
+		Assert.DoesNotContain("Exception", run.log);
+	}
 }
