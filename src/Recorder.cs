@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
 using UnityEngine;
 
 public class bumperBreakEvent
@@ -61,11 +63,25 @@ public class Recorder : MonoBehaviour
     private bool            m_canApplyVelocity = true;
 
     /*
-     * Write replay
+     * Write replay: the recorded snapshots as a replay file named after the final score, read back later by REPLAYS
      */
     public void WriteReplay()
     {
-        
+        ReplayXML writeReplay = new ReplayXML();
+        for (int i = 0; i < m_currentReplay.m_nbSnaps; i++)
+        {
+            writeReplay.m_arSnapshots.Add(m_currentReplay.m_arSnapshots[i]);
+        }
+
+        long score = m_currentReplay.m_nbSnaps > 0 ? GetLastPlaybackSnapshot().score : 0;
+        string path = REPLAYS.GetWriteReplayName(eReplayType.Leader, score);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+
+        using (FileStream stream = new FileStream(path, FileMode.Create))
+        {
+            new XmlSerializer(typeof(ReplayXML)).Serialize(stream, writeReplay);
+        }
+        Debug.Log("Replay written: " + path);
     }
 
     /*

@@ -35,6 +35,41 @@ public static class InProcess
 		EngineHost.RunFrames(Commands.SETTLE_FRAMES);
 	}
 
+	/// <summary>
+	/// Starts a race as the track select does (play mode, then the track's scene from play's table), with the
+	/// test's own track content (prefab form) under the scene's "environment" root; returns once the race runs.
+	/// </summary>
+	public static carController Race(string scene, ePlayMode mode, string content)
+	{
+		WithContent(scene, content);
+		GameManager.Instance.PlayMode = mode;
+		Application.LoadLevel(scene);
+		EngineHost.Frame();
+		for (int i = 0; i < 30 * 30 && GameController.GetInstance().GameCurrentState != GameState.GameRunning; i++)
+		{
+			EngineHost.Frame();
+		}
+		return GameController.GetInstance().GetPlayer();
+	}
+
+	/// <summary>Play's scene of that name, with the test's content added under its "environment" root.</summary>
+	public static void WithContent(string scene, string content)
+	{
+		System.Action build = EngineHost.Scenes[scene];
+		EngineHost.AddScene(scene, () =>
+		{
+			build();
+			Build(content).transform.parent = GameObject.Find("environment").transform;
+		});
+	}
+
+	/// <summary>What the physics engine does when the car drives into a trigger.</summary>
+	public static void DriveInto(carBase car, string triggerName)
+	{
+		car.SendMessage("OnTriggerEnter", GameObject.Find(triggerName).collider);
+		EngineHost.Frame();
+	}
+
 	/// <summary>Adds a file under the Resources/ copy (path without the folder, with its extension).</summary>
 	public static void AddResource(string path, byte[] content)
 	{
