@@ -10,6 +10,9 @@ public static class InProcess
 {
 	public static string Data { get; private set; }
 
+	// Play's own scene builders, before a test added its content.
+	static readonly System.Collections.Generic.Dictionary<string, System.Action> s_plainScenes = new System.Collections.Generic.Dictionary<string, System.Action>();
+
 	static string ResourcesCopy { get { return Path.Combine(Data, "Resources"); } }
 
 	/// <summary>
@@ -30,6 +33,7 @@ public static class InProcess
 			}
 		}
 		Host.Setup(Data);
+		s_plainScenes.Clear();
 		EngineHost.Setup(Data, ResourcesCopy, Host.SCREEN_WIDTH, Host.SCREEN_HEIGHT);
 		EngineHost.LoadFirstScene();
 		EngineHost.RunFrames(Commands.SETTLE_FRAMES);
@@ -43,6 +47,7 @@ public static class InProcess
 	{
 		WithContent(scene, content);
 		GameManager.Instance.PlayMode = mode;
+		CONST.TRACK_TYPE = TRACKS.GetTrackFromSceneName(scene);
 		Application.LoadLevel(scene);
 		EngineHost.Frame();
 		for (int i = 0; i < 30 * 30 && GameController.GetInstance().GameCurrentState != GameState.GameRunning; i++)
@@ -55,7 +60,11 @@ public static class InProcess
 	/// <summary>Play's scene of that name, with the test's content added under its "environment" root.</summary>
 	public static void WithContent(string scene, string content)
 	{
-		System.Action build = EngineHost.Scenes[scene];
+		if (!s_plainScenes.ContainsKey(scene))
+		{
+			s_plainScenes[scene] = EngineHost.Scenes[scene];
+		}
+		System.Action build = s_plainScenes[scene];
 		EngineHost.AddScene(scene, () =>
 		{
 			build();

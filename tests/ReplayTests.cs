@@ -1,0 +1,63 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Replays: a race is recorded as snapshots and played back at its end with the replay cameras; a recording run
+/// (the track's CHEATS object in AI recording mode) saves it, and read back as the track's recording it drives the
+/// tournament's opponent.
+/// </summary>
+public class ReplayTests
+{
+	const string LAP = "\tlap_0001_mesh\n\t\tstatus_trigger\n";
+
+	static void RunUntil(System.Func<bool> done)
+	{
+		for (int i = 0; i < 60 * 30 && !done(); i++)
+		{
+			EngineHost.Frame();
+		}
+	}
+
+	[Fact]
+	public void RaceIsRecordedReplayedSavedAndReadBack()
+	{
+		InProcess.Start();
+		Commands.Tap("UILeftBtn", TextWriter.Null); // the first run's tutorial offer: no
+		try
+		{
+			// 8 seconds of race at 10 a second, moved as the physics would move the car: a snapshot each 0.4 seconds.
+			carController car = InProcess.Race("track_1", ePlayMode.playmode_career, "CONTENT\n\tCHEATS : CHEATS(m_debugMode=RecordingAI)\n" + LAP);
+			Vector3 start = car.transform.position;
+			car.rigidbody.velocity = new Vector3(0f, 0f, 10f);
+			for (int i = 0; i < 8 * 30; i++)
+			{
+				car.transform.position += car.rigidbody.velocity * EngineHost.FrameStep;
+				EngineHost.Frame();
+			}
+			Assert.Equal(20, car.recRef.CurrentReplay.m_nbSnaps);
+			InProcess.DriveInto(car, "lap_0001_mesh");
+
+			// The race's end: the replay moves the car along its recording, seen from the track's replay camera place.
+			RunUntil(() => GameController.GetInstance().GameCurrentState == GameState.GameReplay);
+			EngineHost.RunSeconds(2f);
+			Assert.InRange(car.transform.position.z - start.z, 15f, 25f);
+			Assert.Equal(GameObject.Find("camera_place_01").transform.position, Camera.main.transform.position);
+			RunUntil(() => EngineHost.CurrentScene != "track_1" && EngineHost.CurrentScene != "dummy_loader");
+			Assert.Equal("upgrade", EngineHost.CurrentScene);
+		}
+		finally
+		{
+			CHEATS.s_debugMode = eDebugMode.None;
+		}
+
+		// The saved recording, put in place of the track's recording, drives the tournament's opponent.
+		string[] saved = Directory.GetFiles(Path.Combine(InProcess.Data, "StreamingAssets", "Replays", "track_1_leader"));
+		Assert.Single(saved);
+		InProcess.AddResource("_SHARED/Replays/track_1_leader/0000000000.xml", File.ReadAllBytes(saved[0]));
+		InProcess.Race("track_1", ePlayMode.playmode_tournament, "CONTENT\n" + LAP);
+		Transform opponent = GameObject.Find(CAR_SPECS.CARNAME_AI).transform;
+		EngineHost.RunSeconds(2f);
+		Assert.InRange(opponent.position.z, 20f, 40f);
+	}
+}
