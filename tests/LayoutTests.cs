@@ -1,74 +1,68 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The on-screen control layout (UIEditModeHandler) on the race HUD's movable controls: a control dragged in
-/// edit mode stays where it was dropped, comes back there after a restart, and goes back to its default on reset.
+/// The on-screen control layout (UIEditModeHandler) through a race's pause menu: a control dragged in "change
+/// position" stays where it was dropped, comes back there in the next race after a restart, and goes back to its
+/// default on "reset to default".
 /// </summary>
 public class LayoutTests
 {
-	// The HUD's movable controls as UIEditModeHandler finds them, and the HUD's camera.
-	const string HUD =
-		"HUD\n" +
-		"\tHUD_EBRAKE\n\t\tEBRAKE : UIStateToggleBtn(width=3, height=3)\n" +
-		"\tHUD_GASPEDAL\n\t\tGASPEDAL : UIStateToggleBtn(width=3, height=3)\n" +
-		"\tHUD_GASPEDAL_REVERSE_ARROW\n\t\tGASPEDAL_REVERSE_ARROW : UIStateToggleBtn\n" +
-		"\tHUD_THROTTLEBAR_A\n\t\tTHROTTLE_REVERSE_ARROW\n\t\t\tTHROTTLE_REVERSE_ARROW_A : UIStateToggleBtn\n\t\tTHROTTLEBAR_ROOT\n\t\t\tTHROTTLEBAR_A : UIProgressBar\n" +
-		"\tHUD_THROTTLEBAR_B\n\t\tTHROTTLE_REVERSE_ARROW\n\t\t\tTHROTTLE_REVERSE_ARROW_B : UIStateToggleBtn\n\t\tTHROTTLEBAR_ROOT\n\t\t\tTHROTTLEBAR_B : UIProgressBar\n" +
-		"\tHUD_STEERING\n\t\tSTEERING : UIStateToggleBtn(width=6, height=6)\n";
-
-	static Transform OpenHud()
+	static Transform Race(string data)
 	{
-		InProcess.Build("UICamera : Camera(orthographic=true, orthographicSize=10)");
-		GameObject hud = InProcess.Build(HUD);
-		// As HUDController does with its view.
-		hud.AddComponent<UIEditModeHandler>().InitializeEditMode();
-		return hud.transform.Find("HUD_EBRAKE");
+		InProcess.Start(data);
+		Commands.Tap("UILeftBtn", TextWriter.Null); // the first run's tutorial offer: no
+		InProcess.Race("track_1", ePlayMode.playmode_practice, "CONTENT");
+		return GameObject.Find("HUD_EBRAKE").transform;
 	}
 
-	static void Touch(Vector2 position, TouchPhase phase)
+	static void Tap(string path)
 	{
-		Input.SetTouches(new Touch(0, position, phase));
+		StringWriter output = new StringWriter();
+		Commands.Tap(path, output);
+		Assert.StartsWith("tapped", output.ToString());
+	}
+
+	static void Touch(Vector3 position, TouchPhase phase)
+	{
+		Input.SetTouches(new Touch(0, new Vector2(position.x, position.y), phase));
 		EngineHost.Frame();
 	}
 
 	[Fact]
 	public void DraggedControlIsSavedRestoredAndReset()
 	{
-		InProcess.Start();
-		Transform ebrake = OpenHud();
+		Transform ebrake = Race(null);
 		Vector3 defaultPos = ebrake.localPosition;
-		Assert.Equal(new Vector3(-15.26469f, -8.351919f, 0f), defaultPos);
+		Camera hudCamera = HUDController.GetInstance().UICamera;
 
-		// The pause menu's "change position": edit mode on; the player drags the handbrake up and right.
-		UIEditModeHandler.INSTANCE.uiEditState = true;
-		UIEditModeHandler.INSTANCE.SetFrontUI();
-		Camera camera = Camera.allCameras[0];
-		Vector3 onScreen = camera.WorldToScreenPoint(ebrake.position);
-		Touch(new Vector2(onScreen.x, onScreen.y), TouchPhase.Began);
-		Touch(new Vector2(800f, 300f), TouchPhase.Moved);
-		Touch(new Vector2(800f, 300f), TouchPhase.Ended);
-		Vector3 dropped = new Vector3(4f, -2.5f, 0f);
-		Assert.Equal(dropped.x, ebrake.position.x, 3);
-		Assert.Equal(dropped.y, ebrake.position.y, 3);
-		UIEditModeHandler.INSTANCE.uiEditState = false;
-		UIEditModeHandler.INSTANCE.SetBackUI();
-
-		// A touch outside every control moves nothing.
-		UIEditModeHandler.INSTANCE.uiEditState = true;
-		Touch(new Vector2(1270f, 790f), TouchPhase.Began);
-		Touch(new Vector2(100f, 700f), TouchPhase.Moved);
-		Touch(new Vector2(100f, 700f), TouchPhase.Ended);
-		Assert.Equal(dropped.x, ebrake.position.x, 3);
+		// Pause, adjust controls, change position: the player drags the handbrake to another place.
+		Tap("HUD_PAUSE_BG");
+		Tap("UI4AdjustControlsBtn");
+		Tap("UI1ChangePositionBtn");
+		Vector3 target = new Vector3(800f, 300f, 0f);
+		Touch(hudCamera.WorldToScreenPoint(ebrake.position), TouchPhase.Began);
+		Touch(target, TouchPhase.Moved);
+		Touch(target, TouchPhase.Ended);
+		// A touch that starts on no control moves nothing.
+		Touch(new Vector3(640f, 790f, 0f), TouchPhase.Began);
+		Touch(new Vector3(100f, 100f, 0f), TouchPhase.Moved);
+		Touch(new Vector3(100f, 100f, 0f), TouchPhase.Ended);
+		Tap("UI2CPConfirmBtn");
+		Vector3 dropped = ebrake.localPosition;
+		Assert.Equal(target.x, hudCamera.WorldToScreenPoint(ebrake.position).x, 1);
+		Assert.Equal(target.y, hudCamera.WorldToScreenPoint(ebrake.position).y, 1);
 		PlayerPrefs.Save();
 
-		// Restart: the next race's HUD puts the handbrake where it was left.
-		InProcess.Start(InProcess.Data);
-		ebrake = OpenHud();
-		Assert.Equal(dropped, ebrake.localPosition);
-
-		// The pause menu's "reset to default position".
-		UIEditModeHandler.INSTANCE.ResetToDefaultHandPosition();
-		Assert.Equal(defaultPos, ebrake.localPosition);
+		// Restart: the next race's HUD puts the handbrake where it was left; reset puts it back.
+		ebrake = Race(InProcess.Data);
+		Assert.True(Vector3.Distance(dropped, ebrake.localPosition) < 0.001f);
+		Tap("HUD_PAUSE_BG");
+		Tap("UI4AdjustControlsBtn");
+		Tap("UI1ChangePositionBtn");
+		Tap("UI1ResetToDefaultBtn");
+		Tap("UI2CPConfirmBtn");
+		Assert.True(Vector3.Distance(defaultPos, ebrake.localPosition) < 0.001f);
 	}
 }
