@@ -15,6 +15,7 @@ public static class Commands
 	public const string HELP =
 		"tap PATH            tap a button or toggle (PATH: its path, or the end of it)\n" +
 		"slider PATH VALUE   drag a slider to VALUE (0..1) and let go\n" +
+		"drag PATH X Y       drag a control with a finger to screen point X Y (pixels from the bottom left)\n" +
 		"key KEY             press and release a key (KeyCode name, e.g. Escape, Return, LeftArrow)\n" +
 		"hold KEY / release KEY   keep a key down / let it go\n" +
 		"type TEXT           type TEXT into the open on-screen keyboard and close it\n" +
@@ -51,6 +52,9 @@ public static class Commands
 			break;
 		case "slider":
 			MoveSlider(rest, output);
+			break;
+		case "drag":
+			Drag(rest, output);
 			break;
 		case "key":
 			PressKey(rest);
@@ -116,6 +120,28 @@ public static class Commands
 		slider.OnInput(ref ptr);
 		EngineHost.RunFrames(SETTLE_FRAMES);
 		output.WriteLine("slider " + PathOf(go) + " = " + slider.Value);
+	}
+
+	/// <summary>A finger put down on the control where it is on screen, moved to X Y and lifted, a frame each.</summary>
+	static void Drag(string rest, TextWriter output)
+	{
+		string[] parts = rest.Split(' ');
+		GameObject go = parts.Length == 3 ? Find(parts[0]) : null;
+		SpriteRoot control = go != null ? go.GetComponent<SpriteRoot>() : null;
+		if (control == null || control.RenderCamera == null)
+		{
+			output.WriteLine("no control at '" + rest + "'");
+			return;
+		}
+		Vector3 from = control.RenderCamera.WorldToScreenPoint(go.transform.position);
+		Vector2 to = new Vector2(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
+		Input.SetTouches(new Touch(0, new Vector2(from.x, from.y), TouchPhase.Began));
+		EngineHost.Frame();
+		Input.SetTouches(new Touch(0, to, TouchPhase.Moved));
+		EngineHost.Frame();
+		Input.SetTouches(new Touch(0, to, TouchPhase.Ended));
+		EngineHost.RunFrames(SETTLE_FRAMES);
+		output.WriteLine("dragged " + PathOf(go) + " to " + to.x + " " + to.y);
 	}
 
 	public static void PressKey(string name)
