@@ -10,6 +10,9 @@ public static class InProcess
 {
 	public static string Data { get; private set; }
 
+	// Play's own scene builders, before a test added its content.
+	static readonly System.Collections.Generic.Dictionary<string, System.Action> s_plainScenes = new System.Collections.Generic.Dictionary<string, System.Action>();
+
 	static string ResourcesCopy { get { return Path.Combine(Data, "Resources"); } }
 
 	/// <summary>
@@ -30,9 +33,50 @@ public static class InProcess
 			}
 		}
 		Host.Setup(Data);
+		s_plainScenes.Clear();
 		EngineHost.Setup(Data, ResourcesCopy, Host.SCREEN_WIDTH, Host.SCREEN_HEIGHT);
 		EngineHost.LoadFirstScene();
 		EngineHost.RunFrames(Commands.SETTLE_FRAMES);
+	}
+
+	/// <summary>
+	/// Starts a race as the track select does (play mode, then the track's scene from play's table), with the
+	/// test's own track content (prefab form) under the scene's "environment" root; returns once the race runs.
+	/// </summary>
+	public static carController Race(string scene, ePlayMode mode, string content)
+	{
+		WithContent(scene, content);
+		GameManager.Instance.PlayMode = mode;
+		CONST.TRACK_TYPE = TRACKS.GetTrackFromSceneName(scene);
+		Application.LoadLevel(scene);
+		EngineHost.Frame();
+		for (int i = 0; i < 30 * 30 && GameController.GetInstance().GameCurrentState != GameState.GameRunning; i++)
+		{
+			EngineHost.Frame();
+		}
+		return GameController.GetInstance().GetPlayer();
+	}
+
+	/// <summary>Play's scene of that name, with the test's content added under its "environment" root.</summary>
+	public static void WithContent(string scene, string content)
+	{
+		if (!s_plainScenes.ContainsKey(scene))
+		{
+			s_plainScenes[scene] = EngineHost.Scenes[scene];
+		}
+		System.Action build = s_plainScenes[scene];
+		EngineHost.AddScene(scene, () =>
+		{
+			build();
+			Build(content).transform.parent = GameObject.Find("environment").transform;
+		});
+	}
+
+	/// <summary>What the physics engine does when the car drives into a trigger.</summary>
+	public static void DriveInto(carBase car, string triggerName)
+	{
+		car.SendMessage("OnTriggerEnter", GameObject.Find(triggerName).collider);
+		EngineHost.Frame();
 	}
 
 	/// <summary>Adds a file under the Resources/ copy (path without the folder, with its extension).</summary>
