@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using RRPlugin;
 using Servers;
@@ -91,8 +89,8 @@ public class MultiplayerTests
 	/// </summary>
 	static int StartFullGame()
 	{
-		Environment.SetEnvironmentVariable("RR_WEB_PORT", FreePort().ToString());
-		Environment.SetEnvironmentVariable("RR_MP_PORT", FreePort().ToString());
+		Environment.SetEnvironmentVariable("RR_WEB_PORT", PlayProcess.FreePort().ToString());
+		Environment.SetEnvironmentVariable("RR_MP_PORT", PlayProcess.FreePort().ToString());
 		InProcess.Start();
 		RRIAP.TestAnswerPaid = true;
 		try
@@ -141,14 +139,5 @@ public class MultiplayerTests
 		ISFSObject obj = new SFSObject();
 		obj.PutUtfString("payload", payload);
 		return obj;
-	}
-
-	static int FreePort()
-	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		return port;
 	}
 }

@@ -17,7 +17,7 @@ public static class PlayProcess
 		return dir;
 	}
 
-	static int FreePort()
+	public static int FreePort()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
