@@ -1,7 +1,8 @@
 // The host's part of the start: the engine stand-in's setup, the scene table and the server stand-ins.
 // Each scene holds the components at its root that the game's code expects there and that no code creates: the
 // screen's controller, and the managers that the code reaches through a static instance. Track and tutorial
-// scenes hold GameController, the in-game HUD and a main camera; their content (road, cars, scenery) is not written.
+// scenes hold GameController, the in-game HUD, a main camera and a bare environment root; their content (road, cars,
+// scenery) is not written.
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -138,30 +139,27 @@ public static class Host
 		// looks for (two start places, a loop of four checkpoints, a replay camera place) on a flat ground that the
 		// wheels find.
 		GameObject environment = new GameObject("environment");
-		BoxCollider ground = new GameObject("ground").AddComponent<BoxCollider>();
-		ground.transform.parent = environment.transform;
+		BoxCollider ground = Place("ground", environment, Vector3.zero).AddComponent<BoxCollider>();
 		ground.size = new Vector3(1000f, 1f, 1000f);
 		ground.center = new Vector3(0f, -0.5f, 0f);
-		GameObject start1 = new GameObject("start_01");
-		start1.transform.parent = environment.transform;
-		start1.transform.position = new Vector3(-2f, 0.5f, 0f);
-		GameObject start2 = new GameObject("start_02");
-		start2.transform.parent = environment.transform;
-		start2.transform.position = new Vector3(2f, 0.5f, 0f);
+		Place("start_01", environment, new Vector3(-2f, 0.5f, 0f));
+		Place("start_02", environment, new Vector3(2f, 0.5f, 0f));
 		Vector3[] checkpoints = { new Vector3(0f, 0.5f, 20f), new Vector3(30f, 0.5f, 50f), new Vector3(0f, 0.5f, 80f), new Vector3(-30f, 0.5f, 50f) };
 		for (int i = 0; i < checkpoints.Length; i++)
 		{
-			GameObject checkpoint = new GameObject("checkpoint_0" + (i + 1));
-			checkpoint.transform.parent = environment.transform;
-			checkpoint.transform.position = checkpoints[i];
-			new GameObject("checkpoint_trigger").transform.parent = checkpoint.transform;
+			Place("checkpoint_trigger", Place("checkpoint_0" + (i + 1), environment, checkpoints[i]), checkpoints[i]);
 		}
-		GameObject replayCamera = new GameObject("camera_place_01");
-		replayCamera.transform.parent = environment.transform;
-		replayCamera.transform.position = new Vector3(0f, 5f, -20f);
-		new GameObject("replay_camera").transform.parent = replayCamera.transform;
+		Place("replay_camera", Place("camera_place_01", environment, new Vector3(0f, 5f, -20f)), new Vector3(0f, 5f, -20f));
 		new GameObject("HUDController").AddComponent<HUDController>();
 		new GameObject("GameController").AddComponent<GameController>();
+	}
+
+	static GameObject Place(string name, GameObject parent, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.position = position;
+		return go;
 	}
 
 	/// <summary>
