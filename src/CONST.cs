@@ -317,7 +317,6 @@ public class CONST
 	public static void InitGlobal()
 	{
 		APP_RUN_COUNT = PlayerPrefsExt.GetInt(KEY_APP_RUN_COUNT, 0) + 1;
-		SaveRunCount();
 
 		DEVICE_CLASS = GetDeviceClass();
 		GAME_UI = GetUIType();
@@ -337,6 +336,8 @@ public class CONST
 			GameManager.Instance.Player.LoadProfile();
 			APP_TYPE = GAME_SETTINGS.AppType;
 		}
+		// Saved with the profile, so that a first run ended at once keeps its fresh profile.
+		SaveRunCount();
 
 		CAR_TYPE = CAR_SPECS.GetCurrentCar();
 		TRACK_TYPE = TRACKS.GetCurrentTrack();

@@ -80,13 +80,15 @@ public class RaceResultsTests
 		var run = PlayProcess.Run(data,
 			"tap UIButtonLayer/UICareerBtn", "tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn",
 			"tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn",
-			// Resuming from a pause puts the race at the game's pace (double time); the time runs out, the replay
-			// plays, then the lite game's offer comes before the results.
-			"wait 15", "tap HUD_PAUSE_BG", "tap UI5ResumeGameBtn", "wait 450", "tap UILeftArrowBtn", "show",
+			// The race clock counts down a second a second; the time runs out, the replay plays, then the lite
+			// game's offer comes before the results.
+			"wait 5", "show", "wait 20", "show", "wait 420", "tap UILeftArrowBtn", "show",
 			// Submitting to the leaderboard asks for a name; an empty one is refused.
 			"tap UIRightBtn", "type ", "tap UIConfirmBtn", "show", "tap UICloseBtn", "type ACE", "tap UIConfirmBtn",
 			"show", "tap UIBotBar/UIRightArrowBtn");
 
+		Assert.Contains("TEXT_TIMER = \"03:13\"", run.output);
+		Assert.Contains("TEXT_TIMER = \"02:53\"", run.output);
 		string results = run.output.Substring(run.output.IndexOf("scene race_results"));
 		Assert.Contains("UITitleText = \"Race result\"", results);
 		Assert.Contains("1_TIME_LEFT/VALUE = \"00:00:00\"", results);

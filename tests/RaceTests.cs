@@ -13,7 +13,7 @@ public class RaceTests
 		var run = PlayProcess.Run(PlayProcess.NewDataFolder(),
 			"tap UIButtonLayer/UIPracticeBtn", "tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn",
 			"tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn",
-			"wait 4", "show", "wait 2", "show", "wait 2", "show", "wait 2", "show",
+			"show", "wait 1", "show", "wait 1", "show", "wait 1", "show",
 			// Throttle held with the keyboard; Escape (the device's back) pauses and resumes.
 			"hold W", "frames 30", "release W", "key Escape", "show", "key Escape",
 			"tap HUD_PAUSE_BG", "tap UI2ExitRaceBtn", "tap UIRightBtn",

@@ -26,7 +26,8 @@ public class ReplayTests
 		Commands.Tap("UILeftBtn", TextWriter.Null); // the first run's tutorial offer: no
 		try
 		{
-			// 8 seconds of race at 10 a second, moved as the physics would move the car: a snapshot each 0.4 seconds.
+			// 8 seconds of race at 10 a second, moved as the physics would move the car: a snapshot each 0.4 seconds of
+			// game time, which runs at the game's double pace.
 			carController car = InProcess.Race("track_1", ePlayMode.playmode_career, "CONTENT\n\tCHEATS : CHEATS(m_debugMode=RecordingAI)\n" + LAP);
 			Vector3 start = car.transform.position;
 			car.rigidbody.velocity = new Vector3(0f, 0f, 10f);
@@ -35,7 +36,7 @@ public class ReplayTests
 				car.transform.position += car.rigidbody.velocity * EngineHost.FrameStep;
 				EngineHost.Frame();
 			}
-			Assert.Equal(20, car.recRef.CurrentReplay.m_nbSnaps);
+			Assert.Equal(40, car.recRef.CurrentReplay.m_nbSnaps);
 			InProcess.DriveInto(car, "lap_0001_mesh");
 
 			// The race's end: the replay moves the car along its recording, seen from the track's replay camera place.

@@ -15,8 +15,8 @@ public class TournamentTests
 		var run = PlayProcess.Run(PlayProcess.NewDataFolder(),
 			"tap UIButtonLayer/UITournamentBtn", "tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn", "show",
 			// The opponent's recording stands at the start and scores nothing, so a race that runs out of time is
-			// a won round. Resuming from a pause puts the race at the game's pace (double time).
-			"tap UIBotBar/UIRightArrowBtn", "wait 15", "show", "tap HUD_PAUSE_BG", "tap UI5ResumeGameBtn", "wait 500",
+			// a won round.
+			"tap UIBotBar/UIRightArrowBtn", "wait 15", "show", "wait 500",
 			"tap UILeftArrowBtn", "show", "tap UICloseBtn", "tap UILeftBtn", "tap UIBotBar/UIRightArrowBtn", "show",
 			"tap UIBotBar/UILeftArrowBtn", "show", "tap UIRightBtn");
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: AndroidJavaObject, AndroidJavaClass (there is no Java runtime here: every call
 // is logged and answers the default value of the type asked; a Java object asked for is a stand-in object of its own,
-// as the activity and the objects it hands out always exist on a device).
+// as the activity and the objects it hands out always exist on a device; hasWindowFocus answers the host's window focus).
 using System;
 
 namespace UnityEngine
@@ -25,6 +25,7 @@ namespace UnityEngine
 		T Answer<T>(string member)
 		{
 			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_className + "." + member);
+			if (member == "hasWindowFocus") return (T)(object)EngineHost.WindowFocus;
 			return default(T);
 		}
 

@@ -25,6 +25,8 @@ namespace UnityEngine
 		public static string DataFolder { get; private set; }
 		public static string ResourcesFolder { get; private set; }
 		public static string CurrentScene { get; private set; }
+		// Whether the app's window has the focus (the Android activity's hasWindowFocus).
+		public static bool WindowFocus { get; private set; }
 
 		// Resets all engine state (objects, current scene, time, input, coroutines, timers, asset cache, log) and
 		// reads PlayerPrefs from the data folder. The scene table is kept.
@@ -47,6 +49,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			Keyboard = null;
 			CurrentScene = "";
+			WindowFocus = false;
 			DataFolder = dataFolder;
 			ResourcesFolder = resourcesFolder;
 			Screen.s_width = screenWidth;
@@ -67,6 +70,8 @@ namespace UnityEngine
 			foreach (string name in Scenes.Keys)
 			{
 				LoadScene(name, false);
+				// The app's window gains focus once its first scene is there, as on the device.
+				WindowFocus = true;
 				return;
 			}
 			Debug.LogError("LoadFirstScene: the scene table is empty");
@@ -132,6 +137,7 @@ namespace UnityEngine
 		// background and back.
 		public static void Pause(bool paused)
 		{
+			WindowFocus = !paused;
 			SendToAll("OnApplicationPause", new object[] { paused });
 			SendToAll("OnApplicationFocus", new object[] { !paused });
 		}
