@@ -1,8 +1,8 @@
 // The host's part of the start: the engine stand-in's setup, the scene table and the server stand-ins.
 // Each scene holds the components at its root that the game's code expects there and that no code creates: the
 // screen's controller, and the managers that the code reaches through a static instance. Track and tutorial
-// scenes hold GameController, the in-game HUD, a main camera and a bare environment root; their content (road, cars,
-// scenery) is not written.
+// scenes hold GameController, the in-game HUD, a main camera and a bare environment root with the places the level
+// parser looks for (the tutorial's task places too); their content (road, cars, scenery) is not written.
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -102,7 +102,7 @@ public static class Host
 		EngineHost.AddScene("dummy_loader", () => { Managers(); new GameObject("DummyLoader").AddComponent<RRDummyLoader>(); });
 		foreach (string suffix in new[] { string.Empty, "_lowres", "_large" })
 		{
-			EngineHost.AddScene("tutorial" + suffix, Track);
+			EngineHost.AddScene("tutorial" + suffix, Tutorial);
 			for (int i = 1; i <= TRACK_COUNT; i++)
 			{
 				EngineHost.AddScene("track_" + i + suffix, Track);
@@ -152,6 +152,25 @@ public static class Host
 		Place("replay_camera", Place("camera_place_01", environment, new Vector3(0f, 5f, -20f)), new Vector3(0f, 5f, -20f));
 		new GameObject("HUDController").AddComponent<HUDController>();
 		new GameObject("GameController").AddComponent<GameController>();
+	}
+
+	/// <summary>
+	/// The tutorial track: a race scene with the four task places that the level parser hands to TutorialController,
+	/// each with its start, the demo's three camera marks, its finish and the replay camera's target along the road.
+	/// </summary>
+	static void Tutorial()
+	{
+		Track();
+		GameObject environment = GameObject.Find("environment");
+		string[] marks = { "start", "camera1", "camera2", "camera3", "finish", "replay" };
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject task = Place("task_0" + (i + 1), environment, new Vector3(0f, 0.5f, 100f * i));
+			for (int j = 0; j < marks.Length; j++)
+			{
+				Place(marks[j], task, new Vector3(0f, 0.5f, 100f * i + 10f * j));
+			}
+		}
 	}
 
 	static GameObject Place(string name, GameObject parent, Vector3 position)

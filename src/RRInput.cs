@@ -488,12 +488,29 @@ public class RRInput : MonoBehaviour
 		return true;
 	}
 
+	/// <summary>
+	/// Hands the press to the handlers in the order they bound; once it has closed an open popup, the popup took
+	/// it and the screens behind it do not get it.
+	/// </summary>
 	private void Raise(eEvent evt, RRControllerBase.RRControllerEvent handlers)
 	{
 		if (FirstThisFrame(evt) && handlers != null)
 		{
-			handlers();
+			bool popupOpen = PopupOpen();
+			foreach (RRControllerBase.RRControllerEvent handler in handlers.GetInvocationList())
+			{
+				if (popupOpen && !PopupOpen())
+				{
+					return;
+				}
+				handler();
+			}
 		}
+	}
+
+	private static bool PopupOpen()
+	{
+		return PopUpController.INSTANCE != null && PopUpController.INSTANCE.IsPopupActive(false);
 	}
 
 	private void OnControllerNavigation(eInputNavigation direction)

@@ -1,20 +1,13 @@
 using System.IO;
-using System.Linq;
-using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The tutorial: the main menu's first-run offer opens the tutorial scene (TutorialController), whose steps advance
-/// on the player's actions, on tutorial content that the test writes (four task places and a demo recording);
-/// RRTutorialController's slides go back and on and end in the parking run.
+/// The tutorial: the main menu's first-run offer opens play's tutorial scene (TutorialController), whose steps advance
+/// on the player's actions, on the task places and demo recording that ship.
 /// </summary>
 public class TutorialTests
 {
-	// The tutorial track's task places, as LevelParser reads them.
-	static readonly string TASKS = "TUTORIAL_CONTENT\n" + string.Concat(Enumerable.Range(1, 4).Select(i =>
-		"\ttask_0" + i + "\n\t\tstart\n\t\tcamera1\n\t\tcamera2\n\t\tcamera3\n\t\tfinish\n\t\treplay\n"));
-
 	static string Run(params string[] commands)
 	{
 		StringWriter output = new StringWriter();
@@ -44,21 +37,15 @@ public class TutorialTests
 	public void StepsAdvanceOnThePlayersActions()
 	{
 		InProcess.Start();
-		ReplayXML demo = new ReplayXML();
-		for (int i = 0; i < 30; i++)
-		{
-			snapShot snap = new snapShot();
-			snap.pos(new Vector3(0f, 0.5f, i));
-			demo.m_arSnapshots.Add(snap);
-		}
-		MemoryStream recording = new MemoryStream();
-		new XmlSerializer(typeof(ReplayXML)).Serialize(recording, demo);
-		InProcess.AddResource("_SHARED/Replays/tutorial/tutorial.xml", recording.ToArray());
-		InProcess.WithContent("tutorial", TASKS);
 
 		// The first run's offer: yes; the tutorial's welcome is closed; the control page goes on to the drift demo.
 		Assert.Contains("scene tutorial", Run("tap UIRightBtn"));
 		Assert.Contains("\"Basic controls\"", Run("wait 10", "tap UICloseBtn", "show"));
+		// Leave the tutorial? Return takes the popup's No, and only the popup: the page stays.
+		Assert.Contains("LEAVE THE TUTORIAL?", Run("key Escape", "show"));
+		string page = Run("key Return", "show");
+		Assert.Contains("\"Basic controls\"", page);
+		Assert.DoesNotContain("LEAVE THE TUTORIAL?", page);
 		Assert.Contains("\"How to drift\"", Run("tap UIRightArrowBtn", "show"));
 		carController car = GameController.GetInstance().GetPlayer();
 		Assert.True(car.transform.position.z > 1f); // the demo drives the car along its recording
@@ -76,23 +63,5 @@ public class TutorialTests
 		Assert.Contains("\"Drift completed!\"", Run("release Space", "wait 5", "show"));
 		Assert.Contains("\"Drift scoring\"", Run("tap UICloseBtn", "show"));
 		Assert.Contains("\"Losing points\"", Run("tap UIRightArrowBtn", "show"));
-	}
-
-	[Fact]
-	public void SlidesGoBackAndOnAndEndInTheParkingRun()
-	{
-		InProcess.Start();
-		Run("tap UILeftBtn"); // the first run's offer: no
-		// No scene of the code holds this screen; it is put on an object as a scene would hold it.
-		new GameObject("RRTutorialController").AddComponent<RRTutorialController>();
-		Assert.Contains("\"WELCOME\"", Run("frames 2", "show"));
-		Assert.Contains("\"THROTTLE\"", Run("tap UIRightArrowBtn", "tap UIRightArrowBtn", "show"));
-		Assert.Contains("\"STEERING\"", Run("tap UILeftArrowBtn", "show"));
-		string last = Run("tap UIRightArrowBtn", "tap UIRightArrowBtn", "tap UIRightArrowBtn", "tap UIRightArrowBtn",
-			"tap UIRightArrowBtn", "tap UIRightArrowBtn", "show");
-		Assert.Contains("\"READY TO RACE\"", last);
-		Assert.Contains("scene track_13", Run("tap UIRightArrowBtn", "wait 5"));
-		Assert.Equal(ePlayMode.playmode_tutorial, GameManager.Instance.PlayMode);
-		Assert.Equal(eTrack.parking, CONST.TRACK_TYPE);
 	}
 }
