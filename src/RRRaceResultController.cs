@@ -2091,6 +2091,7 @@ public class RRRaceResultController : UIBase
 				
 				if (Application.internetReachability != NetworkReachability.NotReachable) {
 					string postData = SCORE.FormattedPostDataForTrack(GameManager.Instance.Player.Name, m_trackIndex + 1);
+					ServerManager.INSTANCE.UpdateLeaderBoard(postData, null);
 				}
 
 			}else {
@@ -2115,7 +2116,7 @@ public class RRRaceResultController : UIBase
             if (Application.internetReachability != NetworkReachability.NotReachable) { 
 
                 string postData = SCORE.FormattedPostDataForCareer(GameManager.Instance.Player.Name);
-                
+                ServerManager.INSTANCE.UpdateLeaderBoard(postData, null);
             }
         }
     }

@@ -138,7 +138,7 @@ public class VersionCheck : MonoBehaviour
         }
         else
         {
-            CheckAppVersion();
+            try { CheckAppVersion(); } catch (Exception e) { Debug.LogError(e.Message); }
         }
     }
 

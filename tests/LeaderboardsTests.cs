@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using Servers;
 using Xunit;
@@ -9,14 +7,11 @@ using Xunit;
 public class LeaderboardsTests
 {
 	[Fact]
-	public async Task WorldListShowsAPostedScoreAndAServerThatDoesNotAnswerIsReported()
+	public async Task WorldListShowsPostedScoresAndAServerThatDoesNotAnswerIsReported()
 	{
 		// Another player's score on track 1, posted to the leaderboard server that play then serves from the data folder.
 		string data = PlayProcess.NewDataFolder();
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int port = PlayProcess.FreePort();
 		WebServer server = WebServer.Start(port, data);
 		string record = "rival-uuid#phone#RIVAL#KODORA TURBO#1#180#54321#12#9000#score#postdata#phone#key#0#md5#1#01/02/25";
 		using (HttpClient client = new HttpClient())
@@ -26,8 +21,13 @@ public class LeaderboardsTests
 		}
 		server.Stop();
 
+		// A tournament round on the same track (a score of 0, which the list leaves out), submitted from the results
+		// screen: its post comes back as the player's world rank.
 		var run = PlayProcess.Run(data,
-			"tap UIRoot/UIButtonLayer/UILeftBtn",
+			"tap UITournamentBtn", "tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn",
+			"tap UIBotBar/UIRightArrowBtn", "wait 15", "tap HUD_PAUSE_BG", "tap UI5ResumeGameBtn", "wait 500",
+			"tap UILeftArrowBtn", "tap UICloseBtn", "tap UIRightBtn", "type ACE", "tap UIConfirmBtn",
+			"tap UIBotBar/UIRightArrowBtn", "tap UIBotBar/UILeftArrowBtn", "tap UIRightBtn",
 			"tap UILeaderboardsBtn",
 			"tap UIWorldBtn",
 			"tap UIMainRightArrowBtn",
@@ -39,8 +39,10 @@ public class LeaderboardsTests
 		Assert.Contains("VALUE_MM = \"JAPAN III\"", world);
 		Assert.Contains("UIRows/1/2_NAME = \"RIVAL\"", world);
 		Assert.Contains("UIRows/1/5_HIGH_SCORE = \"54,321 \"", world);
+		Assert.Contains("_WorldRankInfo/VALUE_MM = \"2\"", world);
 		Assert.Contains("ATTRIB = \"LOCAL LEADERBOARDS\"", local);
 		Assert.DoesNotContain("RIVAL", local);
+		Assert.DoesNotContain("Exception", run.log);
 
 		var refused = PlayProcess.RunWith(new[] { "RR_SERVER_HOST=127.0.0.2" }, PlayProcess.NewDataFolder(),
 			"tap UIRoot/UIButtonLayer/UILeftBtn",

@@ -28,6 +28,7 @@ public class VehicleUpgradeTests
 			"tap UIRoot/UIButtonLayer/UIRightBtn");
 		Assert.Contains("ACCEL/TEXT/VALUE = \"48%\"", first.output);
 		Assert.Contains("UIDynoLayer/UITextLayer/UICarNameText = \"Kodora Turbo\"", first.output);
+		Assert.Contains("UIDynoLayer/UITextLayer/3_ENGINE_TYPE/VALUE = \"4-cylinder turbo\"", first.output);
 		Assert.Contains("UITextCashValue = \"950\"", first.output);
 		Assert.Contains("UITextBody = \"This upgrade is locked. Win medals to unlock it.\"", first.output);
 		Assert.Contains("UITextPrice = \" $5,000\"", first.output);
