@@ -25,7 +25,7 @@ public class LeaderboardsTests
 		// screen: its post comes back as the player's world rank.
 		var run = PlayProcess.Run(data,
 			"tap UITournamentBtn", "tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn",
-			"tap UIBotBar/UIRightArrowBtn", "wait 15", "tap HUD_PAUSE_BG", "tap UI5ResumeGameBtn", "wait 500",
+			"tap UIBotBar/UIRightArrowBtn", "wait 500",
 			"tap UILeftArrowBtn", "tap UICloseBtn", "tap UIRightBtn", "type ACE", "tap UIConfirmBtn",
 			"tap UIBotBar/UIRightArrowBtn", "tap UIBotBar/UILeftArrowBtn", "tap UIRightBtn",
 			"tap UILeaderboardsBtn",
