@@ -1,5 +1,6 @@
-// The typed commands that let a person use the game: tap a control by its path, press a key, move a slider, type
-// into the open keyboard, run frames, show the current scene with its visible texts and controls, quit.
+// The typed commands that let a person use the game: tap a control by its path (or an open native alert's button by
+// its text), press a key, move a slider, type into the open keyboard, run frames, show the current scene with its
+// open alert, visible texts and controls, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,7 +14,7 @@ public static class Commands
 	public const int SETTLE_FRAMES = 90;
 
 	public const string HELP =
-		"tap PATH            tap a button or toggle (PATH: its path, or the end of it)\n" +
+		"tap PATH            tap a button or toggle (PATH: its path, or the end of it), or an open alert's button by its text\n" +
 		"slider PATH VALUE   drag a slider to VALUE (0..1) and let go\n" +
 		"drag PATH X Y       drag a control with a finger to screen point X Y (pixels from the bottom left)\n" +
 		"key KEY             press and release a key (KeyCode name, e.g. Escape, Return, LeftArrow)\n" +
@@ -21,7 +22,7 @@ public static class Commands
 		"type TEXT           type TEXT into the open on-screen keyboard and close it\n" +
 		"frames N            run N frames\n" +
 		"wait SECONDS        run frames for SECONDS\n" +
-		"show                the current scene, its visible texts and its active controls\n" +
+		"show                the current scene, an open alert, its visible texts and its active controls\n" +
 		"quit                save and leave";
 
 	/// <summary>Runs one command line; false when the program should end.</summary>
@@ -83,6 +84,14 @@ public static class Commands
 
 	public static void Tap(string path, TextWriter output)
 	{
+		// A native alert that is open takes the tap of its button's text.
+		if (EtceteraAndroid.AlertShowing && path == EtceteraAndroid.AlertButton)
+		{
+			EtceteraAndroid.ClickAlertButton();
+			EngineHost.RunFrames(SETTLE_FRAMES);
+			output.WriteLine("tapped alert button " + path + "; scene " + EngineHost.CurrentScene);
+			return;
+		}
 		GameObject go = Find(path);
 		if (go == null)
 		{
@@ -95,7 +104,11 @@ public static class Commands
 			output.WriteLine("'" + PathOf(go) + "' is not a control");
 			return;
 		}
-		control.Tap();
+		if (!control.Tap())
+		{
+			output.WriteLine("'" + PathOf(go) + "' took no input (hidden, disabled or input blocked)");
+			return;
+		}
 		EngineHost.RunFrames(SETTLE_FRAMES);
 		output.WriteLine("tapped " + PathOf(go) + "; scene " + EngineHost.CurrentScene);
 	}
@@ -200,6 +213,10 @@ public static class Commands
 	public static void Show(TextWriter output)
 	{
 		output.WriteLine("scene " + EngineHost.CurrentScene);
+		if (EtceteraAndroid.AlertShowing)
+		{
+			output.WriteLine("  alert   \"" + EtceteraAndroid.AlertTitle + "\" \"" + EtceteraAndroid.AlertMessage + "\" [" + EtceteraAndroid.AlertButton + "]");
+		}
 		foreach (GameObject go in EngineHost.AllObjects().Where(o => o.activeInHierarchy))
 		{
 			SpriteText text = go.GetComponent<SpriteText>();
