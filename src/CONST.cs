@@ -327,13 +327,19 @@ public class CONST
 		Language.SwitchLanguage(GAME_SETTINGS.Language);
 
 		// GameManager.Initialize fills UNLOCKING's tables, which can be done once per process; a
-		// later call only reloads the saved profile.
+		// later call only gives a fresh profile its default unlocks, as Initialize does, and reloads the saved profile.
 		if (GameManager.Instance.Player == null)
 		{
 			GameManager.Instance.Initialize();
 		}
 		else
 		{
+			if (APP_RUN_COUNT == 1)
+			{
+				UNLOCKING.SetFreshProfile();
+				CAR_CUSTOMIZATION.SetFreshProfile();
+				GameManager.Instance.Player.SetFreshAccount();
+			}
 			GameManager.Instance.Player.LoadProfile();
 			APP_TYPE = GAME_SETTINGS.AppType;
 		}

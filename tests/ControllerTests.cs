@@ -26,8 +26,8 @@ public class ControllerTests
 	public void PadIsTakenUpAndDrivesTheCar()
 	{
 		InProcess.Start();
-		Commands.Tap("UILeftBtn", System.IO.TextWriter.Null); // the first run's tutorial offer: no
-		carController car = InProcess.Race("track_1", ePlayMode.playmode_practice, "CONTENT");
+		InProcess.Tap("UILeftBtn"); // the first run's tutorial offer: no
+		carController car = InProcess.Race("UIButtonLayer/UIPracticeBtn", "CONTENT");
 
 		// The pad is plugged in: the next look for pads (each 120 frames) takes it up.
 		Input.SetJoystickNames("Gamepad");

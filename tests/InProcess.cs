@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the game's own classes in this process, on input that a test builds: a data folder, a copy of
-/// Resources/ with the test's own files added (a track's content, a recorded replay), and play's scene table.
+/// Resources/ with the test's own files added (a track's content, a recorded replay), and play's scene table;
+/// play's commands run on it (Run, Tap).
 /// Static state of the game lives on between tests; each Start resets the engine stand-in.
 /// </summary>
 public static class InProcess
@@ -40,21 +41,40 @@ public static class InProcess
 	}
 
 	/// <summary>
-	/// Starts a race as the track select does (play mode, then the track's scene from play's table), with the
-	/// test's own track content (prefab form) under the scene's "environment" root; returns once the race runs.
+	/// Starts a race as the player does from the main menu: the mode's button (e.g. "UIButtonLayer/UIPracticeBtn"),
+	/// the vehicle select's Continue, then the Continue of the track select (the tournament's battle screen), which
+	/// picks the track and resets the session; the test's own track content (prefab form) goes under that track
+	/// scene's "environment" root. The first visits' tips are closed. Returns once the race runs.
 	/// </summary>
-	public static carController Race(string scene, ePlayMode mode, string content)
+	public static carController Race(string modeButton, string content)
 	{
+		Run("tap " + modeButton, "tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn", "tap UIRoot/UIButtonLayer/UICloseBtn");
+		// Continue names the track at once and loads its scene a few frames later.
+		Xunit.Assert.True(Commands.Find("UIBotBar/UIRightArrowBtn").GetComponent<UIButton>().Tap());
+		string scene = TRACKS.GetSceneNameFromTrack(CONST.TRACK_TYPE);
 		WithContent(scene, content);
-		GameManager.Instance.PlayMode = mode;
-		CONST.TRACK_TYPE = TRACKS.GetTrackFromSceneName(scene);
-		Application.LoadLevel(scene);
-		EngineHost.Frame();
-		for (int i = 0; i < 30 * 30 && GameController.GetInstance().GameCurrentState != GameState.GameRunning; i++)
+		for (int i = 0; i < 30 * 30 && (EngineHost.CurrentScene != scene || GameController.GetInstance().GameCurrentState != GameState.GameRunning); i++)
 		{
 			EngineHost.Frame();
 		}
 		return GameController.GetInstance().GetPlayer();
+	}
+
+	/// <summary>Runs play's commands in this process; returns what they printed.</summary>
+	public static string Run(params string[] commands)
+	{
+		StringWriter output = new StringWriter();
+		foreach (string command in commands)
+		{
+			Commands.Run(command, output);
+		}
+		return output.ToString();
+	}
+
+	/// <summary>Play's tap, its answer left out.</summary>
+	public static void Tap(string path)
+	{
+		Commands.Tap(path, TextWriter.Null);
 	}
 
 	/// <summary>Play's scene of that name, with the test's content added under its "environment" root.</summary>

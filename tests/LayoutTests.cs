@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -12,19 +11,9 @@ public class LayoutTests
 	static Transform Race(string data)
 	{
 		InProcess.Start(data);
-		Run("tap UILeftBtn"); // the first run's tutorial offer: no
-		InProcess.Race("track_1", ePlayMode.playmode_practice, "CONTENT");
+		InProcess.Tap("UILeftBtn"); // the first run's tutorial offer: no
+		InProcess.Race("UIButtonLayer/UIPracticeBtn", "CONTENT");
 		return GameObject.Find("HUD_EBRAKE").transform;
-	}
-
-	static string Run(params string[] commands)
-	{
-		StringWriter output = new StringWriter();
-		foreach (string command in commands)
-		{
-			Commands.Run(command, output);
-		}
-		return output.ToString();
 	}
 
 	[Fact]
@@ -35,11 +24,11 @@ public class LayoutTests
 		Camera hudCamera = HUDController.GetInstance().UICamera;
 
 		// Out of the edit mode a drag moves nothing.
-		Run("drag HUD_EBRAKE/EBRAKE 800 300");
+		InProcess.Run("drag HUD_EBRAKE/EBRAKE 800 300");
 		Assert.Equal(defaultPos, ebrake.localPosition);
 
 		// Pause, adjust controls, change position: the player drags the handbrake to another place.
-		Run("tap HUD_PAUSE_BG", "tap UI4AdjustControlsBtn", "tap UI1ChangePositionBtn", "drag HUD_EBRAKE/EBRAKE 800 300", "tap UI2CPConfirmBtn");
+		InProcess.Run("tap HUD_PAUSE_BG", "tap UI4AdjustControlsBtn", "tap UI1ChangePositionBtn", "drag HUD_EBRAKE/EBRAKE 800 300", "tap UI2CPConfirmBtn");
 		Vector3 dropped = ebrake.localPosition;
 		Assert.Equal(800f, hudCamera.WorldToScreenPoint(ebrake.position).x, 1);
 		Assert.Equal(300f, hudCamera.WorldToScreenPoint(ebrake.position).y, 1);
@@ -48,7 +37,7 @@ public class LayoutTests
 		// Restart: the next race's HUD puts the handbrake where it was left; reset puts it back.
 		ebrake = Race(InProcess.Data);
 		Assert.True(Vector3.Distance(dropped, ebrake.localPosition) < 0.001f);
-		Run("tap HUD_PAUSE_BG", "tap UI4AdjustControlsBtn", "tap UI1ChangePositionBtn", "tap UI1ResetToDefaultBtn", "tap UI2CPConfirmBtn");
+		InProcess.Run("tap HUD_PAUSE_BG", "tap UI4AdjustControlsBtn", "tap UI1ChangePositionBtn", "tap UI1ResetToDefaultBtn", "tap UI2CPConfirmBtn");
 		Assert.True(Vector3.Distance(defaultPos, ebrake.localPosition) < 0.001f);
 	}
 }

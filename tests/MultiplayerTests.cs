@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Threading;
 using RRPlugin;
 using Servers;
@@ -38,7 +37,8 @@ public class MultiplayerTests
 				}
 				else
 				{
-					host.Send(new ExtensionRequest("sendUserInfo", Payload("{\"name\":\"ACE\"}")));
+					host.Send(new ExtensionRequest("sendUserInfo", Payload("{\"name\":\"ACE\",\"car_index\":\"0\",\"car_body_kit\":\"0\",\"car_body_color\":\"0\","
+						+ "\"car_wheel\":\"0\",\"car_wheel_color\":\"0\",\"car_window_tint\":\"0\",\"car_spoiler\":\"0\"}")));
 				}
 			});
 			host.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e =>
@@ -51,18 +51,24 @@ public class MultiplayerTests
 			});
 			host.Connect("127.0.0.1", server.Port);
 
-			string screen = Run("tap UIJoinModeBtn", "tap UICloseBtn", "tap UIRightArrowBtn", "show");
+			string screen = InProcess.Run("tap UIJoinModeBtn", "tap UICloseBtn", "tap UIRightArrowBtn", "show");
 			Assert.Contains("This name is not valid.", screen);
 
-			screen = Run("tap UICloseBtn", "tap UINameBtn", "type ace", "tap UIConfirmBtn", "show");
+			screen = InProcess.Run("tap UICloseBtn", "tap UINameBtn", "type ace", "tap UIConfirmBtn", "show");
 			Assert.Contains("UIPlayerNameText = \"ACE\"", screen);
 
-			Run("tap UIRightArrowBtn");
+			InProcess.Run("tap UIRightArrowBtn");
 			RunUntil(() => EngineHost.CurrentScene.StartsWith("track_"), host);
 
 			Assert.Equal("track_7", levelSent);
 			Assert.Equal("track_7", EngineHost.CurrentScene);
 			Assert.Equal(eTrack.sanfrancisco1, CONST.TRACK_TYPE);
+
+			// The connection is lost in the race: the native alert stops it, and its button leads back to the screen.
+			server.Stop();
+			string alert = InProcess.Run("wait 3", "show", "tap OK");
+			Assert.Contains("alert   \"Disconnected\" \"Your opponent has disconnected.\" [OK]", alert);
+			Assert.Contains("tapped alert button OK; scene multiplayer", alert);
 		}
 		finally
 		{
@@ -75,17 +81,17 @@ public class MultiplayerTests
 	{
 		StartFullGame();
 
-		string screen = Run("tap UIRightArrowBtn", "show");
+		string screen = InProcess.Run("tap UIRightArrowBtn", "show");
 		Assert.Contains("WAITING...", screen);
 
-		screen = Run("wait " + (CONST.ONLINE_MM_TIME_OUT + 2), "show");
+		screen = InProcess.Run("wait " + (CONST.ONLINE_MM_TIME_OUT + 2), "show");
 		Assert.Contains("UNABLE TO CONNECT TO THE GAME SERVER.", screen);
 		Assert.Contains("scene multiplayer", screen);
 	}
 
 	/// <summary>
-	/// A fresh profile on the main menu, the full game bought, Multiplayer tapped, then the multiplayer screen (which
-	/// the vehicle selection's Continue opens in multiplayer mode). Returns the multiplayer port, where no server runs.
+	/// A fresh profile on the main menu, the full game bought, Multiplayer tapped, then the vehicle selection's Continue,
+	/// which opens the multiplayer screen in multiplayer mode. Returns the multiplayer port, where no server runs.
 	/// </summary>
 	static int StartFullGame()
 	{
@@ -103,23 +109,10 @@ public class MultiplayerTests
 		}
 		Assert.Equal(eAppType.full, CONST.APP_TYPE);
 
-		Assert.Contains("scene select_vehicle", Run("tap UILeftBtn", "tap UIButtonLayer/UIMultiplayerBtn"));
+		Assert.Contains("scene select_vehicle", InProcess.Run("tap UILeftBtn", "tap UIButtonLayer/UIMultiplayerBtn"));
 		// The showroom's first-visit tip, when it shows, is closed as a person would.
-		Run("tap UIRoot/UIButtonLayer/UICloseBtn");
-		Application.LoadLevel("multiplayer");
-		EngineHost.RunFrames(Commands.SETTLE_FRAMES);
-		Assert.Equal("multiplayer", EngineHost.CurrentScene);
+		Assert.Contains("scene multiplayer", InProcess.Run("tap UIRoot/UIButtonLayer/UICloseBtn", "tap UIBotBar/UIRightArrowBtn"));
 		return KEYS.SERVER_PORT;
-	}
-
-	static string Run(params string[] commands)
-	{
-		StringWriter output = new StringWriter();
-		foreach (string command in commands)
-		{
-			Commands.Run(command, output);
-		}
-		return output.ToString();
 	}
 
 	/// <summary>Runs frames at the real pace, the other client's events too, until done or 20 seconds passed.</summary>

@@ -8,11 +8,6 @@ using Xunit;
 /// </summary>
 public class RaceResultsTests
 {
-	static void Tap(string path)
-	{
-		Commands.Tap(path, TextWriter.Null);
-	}
-
 	[Fact]
 	public void GoldCareerRacePaysUnlocksAndSavesTheScore()
 	{
@@ -52,7 +47,7 @@ public class RaceResultsTests
 		Assert.False(ACHIEVEMENT.IsDone(track, 1));
 
 		// Closing the medal popup unlocks the gold, silver and bronze upgrades of the track and the next track.
-		Tap("UIPopupLayer/UICloseBtn");
+		InProcess.Tap("UIPopupLayer/UICloseBtn");
 		foreach (eUpgrade upgrade in UNLOCKING.UPGRADE_UNLOCK[index])
 		{
 			Assert.False(UNLOCKING.IsLocked(upgrade, eUpgradeStage.Stage2));
@@ -62,11 +57,11 @@ public class RaceResultsTests
 		// The unlock popups, then the leaderboard question, then the name entry; the score goes to the local list.
 		while (PopUpController.INSTANCE.currentPopUp == PopupType.PopupInfo && PopUpController.INSTANCE.IsPopupActive(false))
 		{
-			Tap("UIRoot/UIButtonLayer/UICloseBtn");
+			InProcess.Tap("UIRoot/UIButtonLayer/UICloseBtn");
 		}
-		Tap("UIRoot/UIButtonLayer/UIRightBtn");
-		Commands.Run("type ACE", TextWriter.Null);
-		Tap("UIButtonLayer/UIConfirmBtn");
+		InProcess.Tap("UIRoot/UIButtonLayer/UIRightBtn");
+		InProcess.Run("type ACE");
+		InProcess.Tap("UIButtonLayer/UIConfirmBtn");
 		Assert.Equal("ACE", player.Name);
 		RecordTemplate best = (RecordTemplate)SCORE.GetLocalTrackScore(index)[0];
 		Assert.Equal("ACE", best.name);

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -16,8 +15,8 @@ public class RaceRulesTests
 	static carController Race()
 	{
 		InProcess.Start();
-		Commands.Tap("UILeftBtn", TextWriter.Null); // the first run's tutorial offer: no
-		return InProcess.Race("track_1", ePlayMode.playmode_practice, LAPS);
+		InProcess.Tap("UILeftBtn"); // the first run's tutorial offer: no
+		return InProcess.Race("UIButtonLayer/UICareerBtn", LAPS); // career: practice's parking track has no finish
 	}
 
 	[Fact]

@@ -2,25 +2,20 @@ using Xunit;
 
 /// <summary>
 /// A race (GameController, HUDController, carController) from the start: practice on the first track, its
-/// countdown, the running race with the keyboard's throttle and pause, the way out to the results, and a restart.
+/// countdown and the running race with the keyboard's throttle and pause (the pause menu's way out is PauseMenuTests').
 /// The track's content is not written (play gives it a flat ground, a checkpoint loop and the start places).
 /// </summary>
 public class RaceTests
 {
 	[Fact]
-	public void PracticeRaceCountsDownRunsAndEndsInResults()
+	public void PracticeRaceCountsDownAndRuns()
 	{
 		var run = PlayProcess.Run(PlayProcess.NewDataFolder(),
 			"tap UIButtonLayer/UIPracticeBtn", "tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn",
 			"tap UICloseBtn", "tap UIBotBar/UIRightArrowBtn",
 			"wait 4", "show", "wait 2", "show", "wait 2", "show", "wait 2", "show",
 			// Throttle held with the keyboard; Escape (the device's back) pauses and resumes.
-			"hold W", "frames 30", "release W", "key Escape", "show", "key Escape",
-			"tap HUD_PAUSE_BG", "tap UI2ExitRaceBtn", "tap UIRightBtn",
-			// The lite game's offer comes before the results.
-			"tap UILeftArrowBtn", "show",
-			// Race again: track select, then the same track.
-			"tap UIBotBar/UIRightArrowBtn", "tap UIBotBar/UIRightArrowBtn", "wait 12", "show");
+			"hold W", "frames 30", "release W", "key Escape", "show", "key Escape");
 
 		string output = run.output;
 		Assert.Contains("scene track_13", output);
@@ -31,12 +26,6 @@ public class RaceTests
 		// Running: the first checkpoint of the loop is the car's target.
 		Assert.Contains("TEXT_PROGRESS = \"25%\"", output);
 		Assert.Contains("UIGameOptionsPanel/UI5ResumeGameBtn", output);
-
-		string results = output.Substring(output.IndexOf("scene race_results"));
-		Assert.Contains("UITitleText = \"Summary\"", results);
-		Assert.Contains("1_TIME_LEFT/ATTRIB = \"Practice time\"", results);
-		Assert.Contains("scene select_course", results);
-		Assert.Contains("TEXT_PROGRESS = \"25%\"", results.Substring(results.IndexOf("scene track_13")));
 		Assert.DoesNotContain("Exception", run.log);
 	}
 }

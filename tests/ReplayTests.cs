@@ -23,11 +23,13 @@ public class ReplayTests
 	public void RaceIsRecordedReplayedSavedAndReadBack()
 	{
 		InProcess.Start();
-		Commands.Tap("UILeftBtn", TextWriter.Null); // the first run's tutorial offer: no
+		InProcess.Tap("UILeftBtn"); // the first run's tutorial offer: no
+		string scene;
 		try
 		{
 			// 8 seconds of race at 10 a second, moved as the physics would move the car: a snapshot each 0.4 seconds.
-			carController car = InProcess.Race("track_1", ePlayMode.playmode_career, "CONTENT\n\tCHEATS : CHEATS(m_debugMode=RecordingAI)\n" + LAP);
+			carController car = InProcess.Race("UIButtonLayer/UICareerBtn", "CONTENT\n\tCHEATS : CHEATS(m_debugMode=RecordingAI)\n" + LAP);
+			scene = EngineHost.CurrentScene;
 			Vector3 start = car.transform.position;
 			car.rigidbody.velocity = new Vector3(0f, 0f, 10f);
 			for (int i = 0; i < 8 * 30; i++)
@@ -43,7 +45,7 @@ public class ReplayTests
 			EngineHost.RunSeconds(2f);
 			Assert.InRange(car.transform.position.z - start.z, 15f, 25f);
 			Assert.Equal(GameObject.Find("camera_place_01").transform.position, Camera.main.transform.position);
-			RunUntil(() => EngineHost.CurrentScene != "track_1" && EngineHost.CurrentScene != "dummy_loader");
+			RunUntil(() => EngineHost.CurrentScene != scene && EngineHost.CurrentScene != "dummy_loader");
 			Assert.Equal("upgrade", EngineHost.CurrentScene);
 		}
 		finally
@@ -51,11 +53,16 @@ public class ReplayTests
 			CHEATS.s_debugMode = eDebugMode.None;
 		}
 
-		// The saved recording, put in place of the track's recording, drives the tournament's opponent.
-		string[] saved = Directory.GetFiles(Path.Combine(InProcess.Data, "StreamingAssets", "Replays", "track_1_leader"));
+		// The saved recording, put in place of every track's recording, drives the tournament's opponent (after a restart,
+		// from the main menu).
+		string[] saved = Directory.GetFiles(Path.Combine(InProcess.Data, "StreamingAssets", "Replays", scene + "_leader"));
 		Assert.Single(saved);
-		InProcess.AddResource("_SHARED/Replays/track_1_leader/0000000000.xml", File.ReadAllBytes(saved[0]));
-		InProcess.Race("track_1", ePlayMode.playmode_tournament, "CONTENT\n" + LAP);
+		foreach (string track in TRACKS.arTrackSceneName)
+		{
+			InProcess.AddResource("_SHARED/Replays/" + track + "_leader/0000000000.xml", File.ReadAllBytes(saved[0]));
+		}
+		InProcess.Start(InProcess.Data);
+		InProcess.Race("UIButtonLayer/UITournamentBtn", "CONTENT\n" + LAP);
 		Transform opponent = GameObject.Find(CAR_SPECS.CARNAME_AI).transform;
 		EngineHost.RunSeconds(2f);
 		Assert.InRange(opponent.position.z, 20f, 40f);

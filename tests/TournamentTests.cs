@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -34,11 +33,6 @@ public class TournamentTests
 		Assert.DoesNotContain("Exception", run.log);
 	}
 
-	static void Tap(string path)
-	{
-		Commands.Tap(path, TextWriter.Null);
-	}
-
 	/// <summary>The figures a tournament race leaves in SESSION: the player's score and the opponent's.</summary>
 	static void Results(long score, long opponentScore)
 	{
@@ -63,25 +57,25 @@ public class TournamentTests
 		// Lost: the stage stays, and continue goes back to the same stage's battle.
 		Results(1000, 5000);
 		Assert.Equal("You lost", Commands.Find("UIRoot/UITextLayer/UITextTitle").GetComponent<SpriteText>().Text);
-		Tap("UIRoot/UIButtonLayer/UICloseBtn");
-		Tap("UIRoot/UIButtonLayer/UILeftBtn");
-		Tap("UIBotBar/UIRightArrowBtn");
+		InProcess.Tap("UIRoot/UIButtonLayer/UICloseBtn");
+		InProcess.Tap("UIRoot/UIButtonLayer/UILeftBtn");
+		InProcess.Tap("UIBotBar/UIRightArrowBtn");
 		Assert.Equal("drift_battle", EngineHost.CurrentScene);
 		Assert.Equal(eTournamentStage.final, GAME_SETTINGS.TOURNAMENT_STAGE);
 
 		// Won: the final's medal popup, then continue ends the tournament with its prize.
 		Results(9000, 5000);
 		Assert.False(Commands.Find("UIPopupLayer/UIMedals/WON").GetComponent<UIButton>().IsHidden());
-		Tap("UIPopupLayer/UICloseBtn");
-		Tap("UIRoot/UIButtonLayer/UILeftBtn");
+		InProcess.Tap("UIPopupLayer/UICloseBtn");
+		InProcess.Tap("UIRoot/UIButtonLayer/UILeftBtn");
 		int money = GameManager.Instance.Player.Money;
-		Tap("UIBotBar/UIRightArrowBtn");
+		InProcess.Tap("UIBotBar/UIRightArrowBtn");
 		Assert.Equal("congratulations", EngineHost.CurrentScene);
 		Assert.Equal("YOU ARE THE TOURNAMENT CHAMPION!", Commands.Find("PROFILE_INFO/UIResultInfo").GetComponent<SpriteText>().Text);
 		Assert.Equal(money + GAME_SETTINGS.TOURNAMENT_REWARD_DIFF[(int)GAME_SETTINGS.GameDifficulty], GameManager.Instance.Player.Money);
 		Assert.Equal(eTournamentStage.quater_final, GAME_SETTINGS.TOURNAMENT_STAGE);
-		Tap("UIRoot/UIButtonLayer/UICloseBtn");
-		Tap("UIBotBar/UIRightArrowBtn");
+		InProcess.Tap("UIRoot/UIButtonLayer/UICloseBtn");
+		InProcess.Tap("UIBotBar/UIRightArrowBtn");
 		Assert.Equal("main_menu", EngineHost.CurrentScene);
 	}
 }
