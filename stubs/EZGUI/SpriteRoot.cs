@@ -18,8 +18,7 @@ public class SpriteRoot : MonoBehaviour
 		MIDDLE_RIGHT,
 		BOTTOM_LEFT,
 		BOTTOM_CENTER,
-		BOTTOM_RIGHT,
-		TEXTURE_OFFSET
+		BOTTOM_RIGHT
 	}
 
 	public float width = 1f;

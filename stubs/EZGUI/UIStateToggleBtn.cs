@@ -2,7 +2,7 @@
 //
 // The state names come from stateNames (comma separated, e.g. "OFF,ON"); states lists them plus a final
 // "Disabled" entry, as the toolkit keeps the disabled look as the last state. SetState only changes the state
-// shown, not StateNum.
+// shown (not kept: nothing is drawn), not StateNum.
 using UnityEngine;
 
 public class UIStateToggleBtn : AutoSpriteControlBase
@@ -15,7 +15,6 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 	private string m_parsedNames;
 	private string[] m_states;
 	private int m_stateNum = -1;
-	private int m_shownState = -1;
 
 	public string[] states
 	{
@@ -50,16 +49,6 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 		get { return states[StateNum]; }
 	}
 
-	// The state currently shown (SetState changes it without changing StateNum).
-	public int ShownState
-	{
-		get
-		{
-			TakeDefaultState();
-			return m_shownState;
-		}
-	}
-
 	public void SetToggleState(int s)
 	{
 		int count = states.Length - 1;
@@ -69,7 +58,6 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 			return;
 		}
 		m_stateNum = s;
-		m_shownState = s;
 	}
 
 	public void SetToggleState(string stateName)
@@ -93,8 +81,6 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 
 	public void SetState(int s)
 	{
-		TakeDefaultState();
-		m_shownState = s;
 	}
 
 	// Until a state is set, the toggle is in defaultState.
@@ -103,7 +89,6 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 		if (m_stateNum < 0)
 		{
 			m_stateNum = Mathf.Clamp(defaultState, 0, states.Length - 2);
-			m_shownState = m_stateNum;
 		}
 	}
 

@@ -2,10 +2,9 @@
 // video and offer-wall ads from several ad networks). No ad network is reachable here, so no ad ever loads:
 // asking for a rewarded video answers videoAdRequestFailedEevent, showing a video or the offer wall answers
 // videoAdRequestFailedEevent / offerRequestFailedEevent, a full-screen ad is not shown (ShowFullScreenAd false),
-// and no reward is ever given. The banner is only a kept state: shown when asked for, except in the full version.
+// and no reward is ever given. No banner is drawn.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using RRPlugin;
 using UnityEngine;
 
@@ -33,11 +32,6 @@ namespace RRMediation
 		public event Action offerRequestFailedEevent;
 		public event Action fullscreenAdClosedEvent;
 
-		readonly Dictionary<eMediator, Hashtable> m_mediators = new Dictionary<eMediator, Hashtable>();
-
-		/// <summary>Whether a banner is up (kept state; nothing is drawn).</summary>
-		public bool BannerShown { get; private set; }
-
 		/// <summary>The cash a rewarded video would give: none, as no video loads.</summary>
 		public int RewardAmount
 		{
@@ -46,12 +40,11 @@ namespace RRMediation
 
 		public void AddMediator(eMediator mediator, Hashtable settings)
 		{
-			m_mediators[mediator] = settings;
 		}
 
 		public void StartMediation(string configUrl)
 		{
-			Debug.Log("RRMediation: " + m_mediators.Count + " ad networks set, none reachable");
+			Debug.Log("RRMediation: no ad network reachable");
 		}
 
 		public bool IsImplemented()
@@ -71,12 +64,10 @@ namespace RRMediation
 
 		public void ShowBannerAd(bool top, bool blockLargeBanner = false)
 		{
-			BannerShown = !IsFullVersion;
 		}
 
 		public void CloseBannerAd()
 		{
-			BannerShown = false;
 		}
 
 		/// <param name="video">true: a rewarded video (answers videoAdRequestFailedEevent); false: a full-screen ad to preload.</param>

@@ -107,25 +107,6 @@ namespace Servers
 			}
 		}
 
-		/// <summary>The stored entries of a board ("track 1", "combo", "career"), best first.</summary>
-		public List<ScoreEntry> Board(string board)
-		{
-			lock (m_lock)
-			{
-				return new List<ScoreEntry>(Sorted(board));
-			}
-		}
-
-		/// <summary>The stored e-mail entry of a device id, or null.</summary>
-		public EmailEntry Email(string udid)
-		{
-			lock (m_lock)
-			{
-				EmailEntry e;
-				return m_emails.TryGetValue(udid, out e) ? e : null;
-			}
-		}
-
 		static void Log(string text)
 		{
 			Console.Error.WriteLine("[web-server] " + text);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Animation, AnimationState, AnimationClip and their enums (nothing is animated;
-// states keep their settings, Play/CrossFade/Stop set which states are playing).
+// states keep their settings, Play/Stop set which states are playing).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	public class AnimationClip : Object
 	{
@@ -62,10 +61,13 @@ namespace UnityEngine
 			{
 				foreach (AnimationState s in m_states)
 					if (s.name == name) return s;
-				AnimationClip c = new AnimationClip();
-				c.name = name;
-				AddClip(c, name);
-				return m_states[m_states.Count - 1];
+				AnimationState state = new AnimationState();
+				state.name = name;
+				state.clip = new AnimationClip();
+				state.clip.name = name;
+				state.wrapMode = m_wrapMode;
+				m_states.Add(state);
+				return state;
 			}
 		}
 
@@ -78,25 +80,6 @@ namespace UnityEngine
 				return false;
 			}
 		}
-
-		public bool IsPlaying(string name)
-		{
-			foreach (AnimationState s in m_states)
-				if (s.name == name) return s.enabled;
-			return false;
-		}
-
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			RemoveClip(newName);
-			AnimationState s = new AnimationState();
-			s.name = newName;
-			s.clip = clip;
-			s.wrapMode = m_wrapMode;
-			m_states.Add(s);
-		}
-
-		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
 
 		public bool Play()
 		{
@@ -113,16 +96,6 @@ namespace UnityEngine
 			target.weight = 1f;
 			return true;
 		}
-
-		public bool Play(string animation, PlayMode mode)
-		{
-			if (mode == PlayMode.StopAll) Stop();
-			return Play(animation);
-		}
-
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
 		public void Stop()
 		{

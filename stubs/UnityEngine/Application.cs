@@ -48,8 +48,7 @@ namespace UnityEngine
 			Debug.Log("OpenURL: " + url);
 		}
 
-		// Nothing is drawn, so no screenshot file is written.
-		// As on a device, the frame goes to a PNG under persistentDataPath; nothing is drawn, so the frame is blank.
+		// As on a device, the frame goes to a PNG under persistentDataPath; nothing is drawn, so it holds only the size.
 		public static void CaptureScreenshot(string filename)
 		{
 			System.IO.File.WriteAllBytes(System.IO.Path.Combine(persistentDataPath, filename), new Texture2D(Screen.width, Screen.height).EncodeToPNG());

@@ -1,12 +1,10 @@
 // Stand-in for the Unity engine: Camera (nothing is rendered; it keeps its settings and does the real projection
-// math for screen/viewport/world conversions), CameraClearFlags, DepthTextureMode.
+// math for screen/viewport/world conversions), DepthTextureMode.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	[Flags]
 	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
 
@@ -17,13 +15,10 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public float depth;
 		public int cullingMask = -1;
-		public Color backgroundColor = new Color(0.192156866f, 0.3019608f, 0.4745098f, 0.0196078438f);
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public DepthTextureMode depthTextureMode;
-		public RenderTexture targetTexture;
 
 		// Cameras that are enabled and on an active object, in the order of the scene's objects.
 		public static Camera[] allCameras
@@ -49,16 +44,11 @@ namespace UnityEngine
 
 		public static Camera mainCamera { get { return main; } }
 
-		// No rendering happens, so no camera is ever the one rendering.
-		public static Camera current { get { return null; } }
-
 		public Rect pixelRect
 		{
 			get
 			{
-				float w = targetTexture != null ? targetTexture.width : Screen.width;
-				float h = targetTexture != null ? targetTexture.height : Screen.height;
-				return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
+				return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
 			}
 		}
 
@@ -110,10 +100,6 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
 
 		// Nothing is rendered, as on hardware that cannot render to cubemaps.
-		public bool RenderToCubemap(Cubemap cubemap) { return false; }
-		public bool RenderToCubemap(Cubemap cubemap, int faceMask) { return false; }
-		public bool RenderToCubemap(RenderTexture cubemap) { return false; }
 		public bool RenderToCubemap(RenderTexture cubemap, int faceMask) { return false; }
-
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		Dictionary<string, object> m_props = new Dictionary<string, object>();
 
 		public Shader shader;
-		public int renderQueue = 2000;
 
 		public Material(Shader shader)
 		{
@@ -20,15 +19,12 @@ namespace UnityEngine
 		public Material(Material source)
 		{
 			shader = source.shader;
-			renderQueue = source.renderQueue;
 			name = source.name;
 			m_props = new Dictionary<string, object>(source.m_props);
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+		public Texture mainTexture { get { return Get<Texture>("_MainTex", null); } set { SetTexture("_MainTex", value); } }
 
 		T Get<T>(string key, T fallback)
 		{
@@ -51,11 +47,8 @@ namespace UnityEngine
 		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
 		public void SetMatrix(string propertyName, Matrix4x4 matrix) { m_props[propertyName] = matrix; }
 		public void SetTexture(string propertyName, Texture texture) { m_props[propertyName] = texture; }
-		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_props[propertyName + "_ST.offset"] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST.offset", Vector2.zero); }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_props[propertyName + "_ST.scale"] = scale; }
-		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_ST.scale", Vector2.one); }
 	}
 
 	public class Shader : Object

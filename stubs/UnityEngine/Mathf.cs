@@ -57,22 +57,6 @@ namespace UnityEngine
 		}
 
 		public static float Lerp(float from, float to, float t) { return from + (to - from) * Clamp01(t); }
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float d = Repeat(b - a, 360f);
-			if (d > 180f) d -= 360f;
-			return a + d * Clamp01(t);
-		}
-		public static float InverseLerp(float from, float to, float value)
-		{
-			if (from != to) return Clamp01((value - from) / (to - from));
-			return 0f;
-		}
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Math.Abs(target - current) <= maxDelta) return target;
-			return current + Sign(target - current) * maxDelta;
-		}
 		public static float SmoothStep(float from, float to, float t)
 		{
 			t = Clamp01(t);

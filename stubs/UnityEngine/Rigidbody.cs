@@ -24,20 +24,12 @@ namespace UnityEngine
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
 		// Forces act only through a physics step, and there is none here.
 		public void AddForce(Vector3 force) { m_sleeping = false; }
 		public void AddForce(Vector3 force, ForceMode mode) { m_sleeping = false; }
-		public void AddRelativeForce(Vector3 force) { m_sleeping = false; }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { m_sleeping = false; }
 		public void AddTorque(Vector3 torque) { m_sleeping = false; }
 		public void AddTorque(Vector3 torque, ForceMode mode) { m_sleeping = false; }
-
-		public Vector3 GetPointVelocity(Vector3 worldPoint)
-		{
-			return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass);
-		}
 
 		// A sleeping body is at rest.
 		public void Sleep() { m_sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WheelCollider, WheelHit, WheelFrictionCurve, JointSpring (no physics is
+// Stand-in for the Unity engine: WheelCollider, WheelFrictionCurve, JointSpring (no physics is
 // simulated: a wheel keeps its settings, never touches ground and does not turn).
 namespace UnityEngine
 {
@@ -18,13 +18,6 @@ namespace UnityEngine
 		public float stiffness;
 	}
 
-	public struct WheelHit
-	{
-		public Vector3 point;
-		public Vector3 normal;
-		public Collider collider;
-	}
-
 	public class WheelCollider : Collider
 	{
 		public Vector3 center;
@@ -34,17 +27,8 @@ namespace UnityEngine
 		public WheelFrictionCurve forwardFriction = new WheelFrictionCurve { extremumSlip = 1f, extremumValue = 20000f, asymptoteSlip = 2f, asymptoteValue = 10000f, stiffness = 1f };
 		public WheelFrictionCurve sidewaysFriction = new WheelFrictionCurve { extremumSlip = 1f, extremumValue = 20000f, asymptoteSlip = 2f, asymptoteValue = 10000f, stiffness = 1f };
 		public float mass = 1f;
-		public float motorTorque;
-		public float brakeTorque;
-		public float steerAngle;
 
 		public bool isGrounded { get { return false; } }
 		public float rpm { get { return 0f; } }
-
-		public bool GetGroundHit(out WheelHit hit)
-		{
-			hit = new WheelHit();
-			return false;
-		}
 	}
 }
