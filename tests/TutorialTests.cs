@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,16 +7,6 @@ using Xunit;
 /// </summary>
 public class TutorialTests
 {
-	static string Run(params string[] commands)
-	{
-		StringWriter output = new StringWriter();
-		foreach (string command in commands)
-		{
-			Commands.Run(command, output);
-		}
-		return output.ToString();
-	}
-
 	// The player drifts 20 units at 45 degrees off the track, moved as the physics would move the car.
 	static void Drift(carController car)
 	{
@@ -39,29 +28,29 @@ public class TutorialTests
 		InProcess.Start();
 
 		// The first run's offer: yes; the tutorial's welcome is closed; the control page goes on to the drift demo.
-		Assert.Contains("scene tutorial", Run("tap UIRightBtn"));
-		Assert.Contains("\"Basic controls\"", Run("wait 10", "tap UICloseBtn", "show"));
+		Assert.Contains("scene tutorial", InProcess.Run("tap UIRightBtn"));
+		Assert.Contains("\"Basic controls\"", InProcess.Run("wait 10", "tap UICloseBtn", "show"));
 		// Leave the tutorial? Return takes the popup's No, and only the popup: the page stays.
-		Assert.Contains("LEAVE THE TUTORIAL?", Run("key Escape", "show"));
-		string page = Run("key Return", "show");
+		Assert.Contains("LEAVE THE TUTORIAL?", InProcess.Run("key Escape", "show"));
+		string page = InProcess.Run("key Return", "show");
 		Assert.Contains("\"Basic controls\"", page);
 		Assert.DoesNotContain("LEAVE THE TUTORIAL?", page);
-		Assert.Contains("\"How to drift\"", Run("tap UIRightArrowBtn", "show"));
+		Assert.Contains("\"How to drift\"", InProcess.Run("tap UIRightArrowBtn", "show"));
 		carController car = GameController.GetInstance().GetPlayer();
 		Assert.True(car.transform.position.z > 1f); // the demo drives the car along its recording
 
 		// The drift task; a drift without the handbrake scores but fails the task when the time is up.
-		Run("tap UIRightArrowBtn");
+		InProcess.Run("tap UIRightArrowBtn");
 		Drift(car);
 		Assert.Equal(550L, car.hudController.ComboController.TotalPoints);
-		Assert.Contains("\"FAILED!\"", Run("wait 75", "show"));
-		Assert.Contains("\"How to drift\"", Run("tap UIRightBtn", "show")); // try again: the demo first
+		Assert.Contains("\"FAILED!\"", InProcess.Run("wait 75", "show"));
+		Assert.Contains("\"How to drift\"", InProcess.Run("tap UIRightBtn", "show")); // try again: the demo first
 
 		// With the handbrake held the drift passes the task, and the next page comes.
-		Run("tap UIRightArrowBtn", "hold Space");
+		InProcess.Run("tap UIRightArrowBtn", "hold Space");
 		Drift(car);
-		Assert.Contains("\"Drift completed!\"", Run("release Space", "wait 5", "show"));
-		Assert.Contains("\"Drift scoring\"", Run("tap UICloseBtn", "show"));
-		Assert.Contains("\"Losing points\"", Run("tap UIRightArrowBtn", "show"));
+		Assert.Contains("\"Drift completed!\"", InProcess.Run("release Space", "wait 5", "show"));
+		Assert.Contains("\"Drift scoring\"", InProcess.Run("tap UICloseBtn", "show"));
+		Assert.Contains("\"Losing points\"", InProcess.Run("tap UIRightArrowBtn", "show"));
 	}
 }
