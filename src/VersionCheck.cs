@@ -138,7 +138,14 @@ public class VersionCheck : MonoBehaviour
         }
         else
         {
-            try { CheckAppVersion(); } catch (Exception e) { Debug.LogError(e.Message); }
+            try
+            {
+                CheckAppVersion();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e.Message);
+            }
         }
     }
 

@@ -24,7 +24,7 @@ public class MultiplayerTests
 		try
 		{
 			// The other player hosts a private game as ACE, sends its info and, on the joiner's info, the level.
-			host.AddEventListener(SFSEvent.CONNECTION, e => host.Send(new LoginRequest("", "", "Driftoutlaw")));
+			host.AddEventListener(SFSEvent.CONNECTION, e => host.Send(new LoginRequest("", "", "TestZone")));
 			host.AddEventListener(SFSEvent.LOGIN, e => host.Send(new JoinRoomRequest("The Lobby")));
 			host.AddEventListener(SFSEvent.ROOM_JOIN, e =>
 			{

@@ -1,4 +1,4 @@
-// Stand-in for the game's SmartFoxServer 2X multiplayer server (zone "Driftoutlaw" and its matchmaking extension),
+// Stand-in for the game's SmartFoxServer 2X multiplayer server (the game's zone and its matchmaking extension),
 // for the client stand-in in stubs/Sfs2X. Listens on 127.0.0.1 (port 9933 by default); protocol: one JSON object
 // per line over TCP (typed tables as in Sfs2X.Util.WireFormat).
 // What it does, worked out from src/OnlineConnectionManager.cs and src/GameController.cs:
