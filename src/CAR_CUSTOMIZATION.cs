@@ -179,28 +179,28 @@ public class CAR_CUSTOMIZATION {
 				
 				if (!r.sharedMaterial.name.ToLower().Contains("collision_")) {
 					if (r.sharedMaterial.name.Contains("_windows")) {
-						// Outside the showroom the first windows, spoiler, wheels or interior
-						// material ends the whole method, so materials after it are left
-						// untouched.
+						// Outside the showroom windows, spoiler, wheels and interior
+						// materials are skipped and keep their textures; materials after
+						// them are still handled.
 						if (!isShowroom)
-							return;
+							continue;
 						else
 							texStr = "Textures/Windows/" + QUALITY_SPECS.GetCarTextureQualityFolder(QUALITY_SPECS.eCarTextureType.window, isShowroom) + "/car_windows";
 					} else if (r.sharedMaterial.name.Contains("_spoiler")) {
 						if (!isShowroom)
-							return;
+							continue;
 						else
 							texStr = "Textures/Spoilers/" + QUALITY_SPECS.GetCarTextureQualityFolder(QUALITY_SPECS.eCarTextureType.spoiler, isShowroom) + "/" + r.sharedMaterial.name;
 					} else if (r.sharedMaterial.name.Contains("_lights")) {
 						texStr = "Textures/Cars/" + QUALITY_SPECS.GetCarTextureQualityFolder(QUALITY_SPECS.eCarTextureType.lights, isShowroom) + "/" + r.sharedMaterial.name;
 					} else if (r.sharedMaterial.name.Contains("_wheels")) {
 						if (!isShowroom)
-							return;
+							continue;
 						else
 							texStr = "Textures/Wheels/" + QUALITY_SPECS.GetCarTextureQualityFolder(QUALITY_SPECS.eCarTextureType.wheels, isShowroom) + "/" + r.sharedMaterial.name;
 					} else if (r.sharedMaterial.name.Contains("carinterior") || r.sharedMaterial.name.Contains("driver") ){
 						if (!isShowroom)
-							return;
+							continue;
 						else
 							texStr = "Textures/Cars/" + QUALITY_SPECS.GetCarTextureQualityFolder(QUALITY_SPECS.eCarTextureType.interior, isShowroom) + "/" + r.sharedMaterial.name;
 					} else {
