@@ -1134,13 +1134,12 @@ public class CAR_SPECS {
     }
 
 	/// <summary>
-	/// Unlike the spoiler helpers, stage is not resolved from stage_current. A stage_current
-	/// argument would be used directly as an array index.
+	/// Like the spoiler helpers, stage_current resolves to CONST.CAR_STAGE.
 	/// </summary>
 	public static string GetPrefabName(eCarType carType, eCarStage stage) {
 		eCarType uType = (carType == eCarType.car_current) ? CONST.CAR_TYPE : carType;
-		eCarStage uStage = stage;
-		return string.Format(arCarPrefabStageNames[(int)stage], GetCarID(uType));
+		eCarStage uStage = (stage == eCarStage.stage_current) ? CONST.CAR_STAGE : stage;
+		return string.Format(arCarPrefabStageNames[(int)uStage], GetCarID(uType));
 	}
 
     public static string GetSpoilerPrefabName(eCarType car = eCarType.car_current, eCarStage stage = eCarStage.stage_current) {
