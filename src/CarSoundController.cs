@@ -1193,7 +1193,7 @@ public class CarSoundController : MonoBehaviour
         GameObject goTireStart = new GameObject("TireStart");
         m_srcTireStart = goTireStart.AddComponent<AudioSource>();
         m_srcTireStart.loop = false;
-        m_srcTireStart.clip = (Resources.Load(GetCarSoundRoot() + "/tire_start", typeof(AudioClip)) as AudioClip);
+        m_srcTireStart.clip = (Resources.Load(GetCarSoundRoot() + "tire_start", typeof(AudioClip)) as AudioClip);
         InitAudioSourceSettings(ref m_srcTireStart);
         goTireStart.transform.parent = this.transform;
         goTireStart.transform.localPosition = Vector3.zero;
