@@ -296,7 +296,7 @@ public class ComboController
         m_longestDrift = Mathf.Max(m_longestDrift, (m_driftStopTime - m_driftStartTime) / Time.timeScale);
         m_bestCombo = (long)Mathf.Max(m_bestCombo, (long)Mathf.RoundToInt(m_currentComboSum));
         
-		m_totalDrift += (m_driftStartTime - m_driftStopTime) / Time.timeScale;
+		m_totalDrift += (m_driftStopTime - m_driftStartTime) / Time.timeScale;
 
         m_totalPoints += Mathf.RoundToInt((float)m_currentComboSum);
         m_totalPoints = (long)Mathf.Min((int)m_totalPoints, MAX_TOTAL_POINTS);
