@@ -275,7 +275,7 @@ public class EnvironmentOcclusionSystem : MonoBehaviour
 			if (m_refObjectCol != null)
 			{
 				curSection = GetSectionUnder(m_refObjectCol) - ACTIVE_NEIGHBOURS_SECTIONS;
-				if (curSection != -1)
+				if (curSection >= 0)
 				{
 					SetSectionCollisionActive(curSection);
 					m_lastColSection = curSection;
