@@ -61,9 +61,9 @@ internal class EventDispatcherManager
 		if (this._propDictionary.ContainsKey(type))
 		{
 			List<CallBack> list = this._propDictionary[type];
-			// A callback that adds or removes a listener for this same type during dispatch makes
-			// the foreach throw.
-			foreach (CallBack current in list)
+			// A callback that adds or removes a listener for this same type during dispatch does not
+			// affect the current dispatch, which runs over a snapshot.
+			foreach (CallBack current in new List<CallBack>(list))
 			{
 				current(evt);
 			}
