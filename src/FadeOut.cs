@@ -37,9 +37,8 @@ public class FadeOut : MonoBehaviour {
 			if(timeLeft >= 0){
 				alpha = (timeLeft)/fadeDuration;
 				alpha = Mathf.Clamp01(alpha);
-				// The first frame drops to half opacity at once, since alpha/2 goes from 0.5 down
-				// to 0 rather than from 1.
-				canvus.SetColor(new Color(c.r,c.g,c.b,alpha/2));
+				// Alpha goes from 1 down to 0 over fadeDuration.
+				canvus.SetColor(new Color(c.r,c.g,c.b,alpha));
 			}else{
 				canvus.SetColor(new Color(c.r,c.g,c.b,0));
 				doFading = false;
