@@ -457,10 +457,12 @@ public class GameController : MonoBehaviour {
 		
 				//Quick parameter change to feel the speeded up video
 				Time.timeScale = 2.0f;
-				// This assumes both cars exist, which holds once StartAfterHUDController has run
-				// in multiplayer.
-				aPlayerRef.carSounds.ForceMute(true);
-				aRemoteCarRef.carSounds.ForceMute(true);
+				// Either car may be missing if the connection dropped before
+				// StartAfterHUDController created them.
+				if(aPlayerRef != null)
+					aPlayerRef.carSounds.ForceMute(true);
+				if(aRemoteCarRef != null)
+					aRemoteCarRef.carSounds.ForceMute(true);
 		
 				//Load MultiPlayer
 				string sceneName = GameManager.GetLevelName(eGameState.gamestate_multiplayer);
