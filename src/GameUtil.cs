@@ -174,7 +174,7 @@ public class GameUtil
 	
 	public static float GetWorldToScreenRatio()
 	{
-		return HUDController.GetInstance().UICamera.orthographicSize / Screen.height / 2f;
+		return HUDController.GetInstance().UICamera.orthographicSize * 2f / Screen.height;
 	}
 	
 	public static float ClampAngle (float angle, float min, float max)
