@@ -148,7 +148,7 @@ public class HUDController : UIBase
         catch (Exception e)
         {
             Debug.LogWarning("Exception when creating resource:[" + _assetPath + "]\nException:" + e.Message + "\nTrying to load 960 asset...");
-            _assetPath = CONST.GetPrefabNameComplete(UIType.UIRetina, prefabName);
+            _assetPath = CONST.UI_PREFAB_BASE_RESOURCES_PATH + "HUD_PAUSE_MENU_" + CONST.GetResolutionText(UIType.UIRetina) + GAME_SETTINGS.PrefabLanguageSuffix;
             Debug.Log (_assetPath);
             pauseMenu = Instantiate(Resources.Load(_assetPath)) as GameObject;
         }
@@ -650,12 +650,14 @@ public class HUDController : UIBase
                 replayRecordBtn.gameObject.SetActive(true);
                 // Right after the record button is activated this is always false, so only the
                 // "on" icon shows at first.
-                replayRecordOffBtn.gameObject.SetActive(!replayRecordBtn.gameObject.activeInHierarchy);
+                if (replayRecordOffBtn != null)
+                    replayRecordOffBtn.gameObject.SetActive(!replayRecordBtn.gameObject.activeInHierarchy);
             }
             else
             {
                 replayRecordBtn.gameObject.SetActive(false);
-                replayRecordOffBtn.gameObject.SetActive(false);
+                if (replayRecordOffBtn != null)
+                    replayRecordOffBtn.gameObject.SetActive(false);
             }
         }
     }
@@ -887,8 +889,10 @@ public class HUDController : UIBase
             replayPingPong = !replayPingPong;
         }
 
-        replayRecordBtn.gameObject.SetActive(replayPingPong);
-        replayRecordOffBtn.gameObject.SetActive(!replayPingPong);
+        if (replayRecordBtn != null)
+            replayRecordBtn.gameObject.SetActive(replayPingPong);
+        if (replayRecordOffBtn != null)
+            replayRecordOffBtn.gameObject.SetActive(!replayPingPong);
     }
 
     void OnQuitTutorial()
