@@ -188,7 +188,7 @@ public class LevelParser : MonoBehaviour
                     }
                 }
             }
-            else if (next.number != prev.number + 1)
+            else if (next.number != prev.number + 1 && prev.prevCheckpoint != null)
             {
                 // When numbers are not consecutive, the direction is copied from the previous
                 // checkpoint. That checkpoint has to be processed earlier in sorted order, or its
