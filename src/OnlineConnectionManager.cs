@@ -305,6 +305,10 @@ public class OnlineConnectionManager : MonoBehaviour
             CancelInvoke("OnPopupTextUpdate");
             UIManager.instance.ClearInputLock();
             UnRegisterSmartFoxEvent();
+            if (smartFox != null && smartFox.IsConnected)
+            {
+                smartFox.Disconnect();
+            }
             // Dropping the reference makes the next Connect build a new client with fresh
             // listeners.
             smartFox = null;

@@ -35,6 +35,7 @@ namespace Sfs2X
 		readonly List<Room> m_rooms = new List<Room>();
 		readonly object m_sendLock = new object();
 		StreamWriter m_writer;
+		TcpClient m_socket;
 
 		public SmartFox() : this(false) { }
 
@@ -107,6 +108,16 @@ namespace Sfs2X
 			reader.Start();
 		}
 
+		/// <summary>Closes the connection; the loss comes as SFSEvent.CONNECTION_LOST from ProcessEvents.</summary>
+		public void Disconnect()
+		{
+			TcpClient socket = m_socket;
+			if (socket != null)
+			{
+				socket.Close();
+			}
+		}
+
 		/// <summary>Answered by SFSEvent.UDP_INIT; the server is asked over the TCP connection, host and port are not used.</summary>
 		public void InitUDP(string udpHost, int udpPort)
 		{
@@ -160,6 +171,7 @@ namespace Sfs2X
 		{
 			string reason = "Connection closed by the server";
 			TcpClient socket = new TcpClient();
+			m_socket = socket;
 			try
 			{
 				if (!socket.ConnectAsync(host, port).Wait(ConnectTimeoutMs))
