@@ -137,11 +137,11 @@ public class PedalController : MonoBehaviour
     {
         bool ret = false;
 
-        // In the editor and on iPhone, a held mouse button takes priority over touches and skips
-        // the finger tracking entirely.
+        // In the editor and on iPhone, a held mouse button with no touches present skips the
+        // finger tracking entirely.
         if(Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if(Input.GetMouseButton(0))
+            if(Input.GetMouseButton(0) && Input.touchCount == 0)
             {
                 ret = m_gasRect.Contains(Input.mousePosition);
                 return ret;
@@ -189,7 +189,7 @@ public class PedalController : MonoBehaviour
 
         if(Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            if(Input.GetMouseButton(0))
+            if(Input.GetMouseButton(0) && Input.touchCount == 0)
             {
                 ret = m_reverseRect.Contains(Input.mousePosition);
                 return ret;
