@@ -973,7 +973,7 @@ public class PopUpController : UIBase
 	{
 		if(isActive)
 		{
-			if(currentPopUp == PopupType.NoPopUp)
+			if(currentPopUp == PopupType.InfoPopup)
 			{
 				OnDone();
 			}
