@@ -345,9 +345,9 @@ public class RRTextController : MonoBehaviour
 					m_wrappedText += ' ';
 				}
 				
-				// Indent spaces count as pending so the next word does not add separators on top
-				// of them.
-				m_spaceCount = m_newLineSpaces;
+				// Indent spaces are already written, so no separators stay pending for the next
+				// word.
+				m_spaceCount = 0;
 				
 				m_lineWidthSum = GetSpaceWidth() * m_newLineSpaces;
 			}
@@ -400,9 +400,9 @@ public class RRTextController : MonoBehaviour
 	
 	private void UpdateLanguageSettings()
 	{
-		// Applies once per object, and only to text with non-ASCII characters when the language
+		// Applies once per object in play mode, and only to text with non-ASCII characters when the language
 		// has an offset.
-		if (!m_didOffset && GAME_SETTINGS.GetLanguageOffset() != 0f  && !GameUtil.ContainsOnlyASCIICharacter(m_textMesh.text))
+		if (Application.isPlaying && !m_didOffset && GAME_SETTINGS.GetLanguageOffset() != 0f  && !GameUtil.ContainsOnlyASCIICharacter(m_textMesh.text))
 		{
 			m_textMesh.characterSize *= GAME_SETTINGS.GetLanguageCharacterSizeRatio();
 			
