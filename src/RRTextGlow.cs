@@ -59,7 +59,7 @@ public class RRTextGlow : MonoBehaviour
 		// With a ratio of 1 the glow keeps the parent's font size; the character size is scaled
 		// inversely so both render at the same world size.
 		m_textMesh.fontSize = Mathf.RoundToInt(m_parentTextMesh.fontSize / m_sizeRatio);
-		m_textMesh.characterSize = m_parentTextMesh.characterSize * ((float)m_parentTextMesh.fontSize / (float)m_textMesh.fontSize);
+		m_textMesh.characterSize = m_textMesh.fontSize == 0 ? m_parentTextMesh.characterSize : m_parentTextMesh.characterSize * ((float)m_parentTextMesh.fontSize / (float)m_textMesh.fontSize);
 		m_textMesh.anchor = m_parentTextMesh.anchor;
 		m_textMesh.alignment = m_parentTextMesh.alignment;
 		m_textMesh.lineSpacing = m_parentTextMesh.lineSpacing;
