@@ -297,7 +297,7 @@ public class RRVehicleUpgradeController : UIBase
 				// the tab of the current panel instead.
 				if(nav.callBack == engineCB || nav.callBack == drivetrainCB || nav.callBack == handlingCB)
 				{
-					if(direction == RRInput.eInputNavigation.Left)
+					if(direction == RRInput.eInputNavigation.Left && currentNav.owner.GetComponent<UIStateToggleBtn>() == null)
 					{
 						SetUIControlState(currentNav.owner, false);
 						
