@@ -313,7 +313,7 @@ public class SCORE
         string registeredUserName = PlayerPrefsExt.GetString(FullKEY3 + "NAME", "F1R5TPL@Y3R");
         if (registeredUserName != name && registeredUserName != "F1R5TPL@Y3R")
         {
-            PlayerPrefsExt.SetInt(KEY, index);
+            PlayerPrefsExt.SetInt(KEY, ++index);
             FullKEY3 = KEY + "_" + index;
         }
 
