@@ -46,9 +46,8 @@ public class ShaderLightMapData : MonoBehaviour
         Vector3 lmMaxPositionTemp = GameObject.Find(locatorEndName).transform.position;
 
         lmShaderWorldPosition       = new Vector4(lmMinPositionTemp.x, 0f, lmMinPositionTemp.z, 0f);
-        // Size adds absolute coordinates, so it equals the extent only when the two locators lie
-        // on opposite sides of zero on each axis, e.g. x from -50 to 30 gives 80.
-        lmShaderWorldSize           = new Vector4(Mathf.Abs(lmMinPositionTemp.x) + Mathf.Abs(lmMaxPositionTemp.x), 0f, Mathf.Abs(lmMinPositionTemp.z) + Mathf.Abs(lmMaxPositionTemp.z), 0f);
+        // Size is the distance between the two locators on each axis, e.g. x from -50 to 30 gives 80.
+        lmShaderWorldSize           = new Vector4(Mathf.Abs(lmMaxPositionTemp.x - lmMinPositionTemp.x), 0f, Mathf.Abs(lmMaxPositionTemp.z - lmMinPositionTemp.z), 0f);
 
         // A positive delay lets listeners subscribe first before the event is sent.
         if (eventSendDelay > 0f) Invoke("NotifyGameObjectListeners", eventSendDelay);
