@@ -49,6 +49,8 @@ public class ShaderLightMapProjection : MonoBehaviour
 		}
 		// OnBecameVisible schedules no updates until this is set.
 		didGetInitialized						= true;
+		Renderer tRenderer						= GetComponent<Renderer>();
+		if(tRenderer != null && tRenderer.isVisible){ OnBecameVisible(); }
 	}
 	
 	//**************************************************************************
@@ -110,7 +112,7 @@ public class ShaderLightMapProjection : MonoBehaviour
 	//**************************************************************************
     //**************************************************************************
 	private void OnBecameVisible(){
-		// Updating starts only on a visibility change after the data has been received.
+		// Updating starts only while visible and after the data has been received.
 		if(!didGetInitialized){return;}
 		if(IsInvoking("UpdateShader")){return;}
 		// A random start delay of 0.01 to 1 s keeps many instances from updating on the same
