@@ -99,9 +99,8 @@ public class UIButtonExtPauseMenu : MonoBehaviour {
 			ptr.evt == POINTER_INFO.INPUT_EVENT.MOVE ||
 			ptr.evt == POINTER_INFO.INPUT_EVENT.DRAG)
 		{
-			// Hover is entered only from None, so once Normal is set a press does not light the
-			// button again.
-			if (state == eButtonState.None)
+			// Hover is entered from None or Normal, so a press lights the button again.
+			if (state == eButtonState.None || state == eButtonState.Normal)
 			{
 				SetHover();
 			}
