@@ -122,9 +122,8 @@ public class UIButtonExtention : MonoBehaviour {
 			ptr.evt == POINTER_INFO.INPUT_EVENT.MOVE ||
 			ptr.evt == POINTER_INFO.INPUT_EVENT.DRAG)
 		{
-			// Hover is entered only from None, so after the first SetNormal a press no longer
-			// switches to hover.
-			if (state == eButtonState.None)
+			// Hover is entered from None or Normal, so a press switches to hover.
+			if (state != eButtonState.Hover)
 			{
 				SetHover();
 			}
