@@ -391,7 +391,7 @@ public class UIInputController : UIBase
     void OnOpenKeyboard()
     {
         UISoundController.GetInstance().PlaySoundById(UISound.TOGGLE_SOUND);
-        ReInitialize();
+        openKeyBoard = true;
     }
 
     //-------------------------------------------------

@@ -8,7 +8,7 @@ public class ProfileTests
 		string data = PlayProcess.NewDataFolder();
 
 		PlayProcess.Run(data, "tap UILeftBtn", "tap UIOptionsBtn", "tap UICloseBtn", "tap UISteeringMid/UIRightButton",
-			"tap UIGameProfilesBtn", "tap UINameBtn", "type Drifter", "tap UIConfirmBtn",
+			"tap UIGameProfilesBtn", "tap UINameBtn", "type Drifter", "tap UIInputBar", "tap UIConfirmBtn",
 			"tap UIEmailBtn", "type me@example.com", "tap UIConfirmBtn");
 
 		var restarted = PlayProcess.Run(data, "tap UIOptionsBtn", "show", "tap UIGameProfilesBtn", "show",
