@@ -63,7 +63,12 @@ public class UIToggleExtension : MonoBehaviour {
 		}
 		else
 		{
+			bool keepTracking = m_canHover && state == eButtonState.None;
 			SetNormal();
+			if (keepTracking)
+			{
+				state = eButtonState.None;
+			}
 		}
 	}
 
