@@ -75,6 +75,7 @@ public class carBumper : MonoBehaviour
 
 	private bool m_didFlagSwitch = false;
 	private Vector3 m_originalPosition = Vector3.zero;
+	private Transform m_originalParent = null;
 
 	private InitDel m_InitDel = null;
 	private UpdateDel m_UpdateDel = null;
@@ -178,6 +179,7 @@ public class carBumper : MonoBehaviour
 		{	
 			UnityEngine.Object.Destroy(m_bumperMesh.gameObject.GetComponent(typeof(BoxCollider)));
 			UnityEngine.Object.Destroy(gameObject.rigidbody);
+			transform.parent = m_originalParent;
 		}
 
 		m_bumperMesh.transform.parent = transform;
@@ -319,6 +321,7 @@ public class carBumper : MonoBehaviour
 	{
 
 		// A brisé le pare-choc
+		m_originalParent = transform.parent;
 		transform.parent = transform.root.parent;
 		
 		// m_didFlagSwitch is never set to true, so UpdateBroken checks the distance every frame
