@@ -62,8 +62,8 @@ public class carController : carBase
 		// steering, suspension & weight distribution
         steeringOffset = 1.0f + (CAR_SPECS.GetSteeringSensitivity(carType) * 2.0f - 1.0f) * UPGRADES.SLIDER_STEERING_OFFSET;
 		suspensionOffset = 1.0f + (CAR_SPECS.GetSuspensionAdjustment(carType) * 2.0f - 1.0f) * UPGRADES.SLIDER_SUSPENSION_OFFSET;
-		// Because of operator precedence only the -1 is scaled here, unlike the two lines above.
-		weightDistributionOffset = CAR_SPECS.GetWeigthDistribution(carType) * 2.0f - 1.0f * UPGRADES.SLIDER_WEIGHT_OFFSET;
+		// Same form as the two lines above.
+		weightDistributionOffset = 1.0f + (CAR_SPECS.GetWeigthDistribution(carType) * 2.0f - 1.0f) * UPGRADES.SLIDER_WEIGHT_OFFSET;
 		
 		UpdateSteering();
         UpdateSpeedo();
