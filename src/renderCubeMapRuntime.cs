@@ -79,7 +79,8 @@ public class renderCubeMapRuntime : MonoBehaviour
     void OnDisable()
     {
         // Both objects are recreated on the next UpdateCubemap.
-        DestroyImmediate(m_cam);
+        if (m_cam)
+            DestroyImmediate(m_cam.gameObject);
         DestroyImmediate(m_rtex);
     }
 }
