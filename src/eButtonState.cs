@@ -1,12 +1,10 @@
 public enum eButtonState
 {
 	/// <summary>
-	/// None is the state before the button was first shown. It is the normal look too: the
-	/// buttons take hover on a press only from None, so a button shown as normal must still
-	/// take it.
+	/// None is the state before the button was first shown as normal or hover.
 	/// </summary>
 	None,
-	Normal = None,
+	Normal,
 	Hover,
 
 	qty
