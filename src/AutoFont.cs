@@ -12,7 +12,7 @@ public class AutoFont : MonoBehaviour
 
 	void Awake()
 	{
-		m_label = gameObject.GetComponent<SpriteText>() as SpriteText;
+		m_label = gameObject.GetComponent<SpriteText>();
 		m_label.delOnTextEdit += RefreshFont;
 	}
 

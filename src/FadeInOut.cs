@@ -18,7 +18,7 @@ public class FadeInOut : MonoBehaviour {
 
 	void Awake(){
 		this.gameObject.transform.localScale = new Vector3(1,1,1);
-		canvus = this.gameObject.GetComponent<UIButton>() as UIButton;
+		canvus = this.gameObject.GetComponent<UIButton>();
 
 		// The shader is swapped so the alpha passed to SetColor shows as transparency.
 		canvus.renderer.material.shader = Shader.Find("Mobile/Particles/Alpha Blended");
@@ -33,7 +33,7 @@ public class FadeInOut : MonoBehaviour {
 		
 		fadeState = eFadeState.Out;
 		canvus.SetColor(new Color(1, 1, 1, 1));		
-		iTween.ValueTo((GameObject)this.gameObject, iTween.Hash(
+		iTween.ValueTo(this.gameObject, iTween.Hash(
             "from",      new Color(1,1,1,1),
             "to",        new Color(1,1,1,0),
             "onupdatetarget",this.gameObject, 
@@ -47,7 +47,7 @@ public class FadeInOut : MonoBehaviour {
 	void SetFadeIn(){
 		fadeState = eFadeState.In;
 		canvus.SetColor(new Color (1, 1, 1, 0));		
-		iTween.ValueTo((GameObject)this.gameObject, iTween.Hash(
+		iTween.ValueTo(this.gameObject, iTween.Hash(
             "from",      new Color(1,1,1,0),
             "to",        new Color(1,1,1,1),
             "onupdatetarget",this.gameObject, 

@@ -14,7 +14,7 @@ public class FadeOut : MonoBehaviour {
 	
 	void Awake(){
 		this.gameObject.transform.localScale = new Vector3(1,1,1);
-		canvus = this.gameObject.GetComponent<UIButton>() as UIButton;
+		canvus = this.gameObject.GetComponent<UIButton>();
 	}
 	
 	// Use this for initialization

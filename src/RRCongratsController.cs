@@ -27,7 +27,7 @@ public class RRCongratsController : UIBase {
 		
 		// Okay button
         goOkayBtn = prefabGO.transform.FindChild("UICommonLayer/UIBotBar/UIRightArrowBtn").gameObject;
-		goOkayBtnScript = goOkayBtn.GetComponent<UIButton>() as UIButton;
+		goOkayBtnScript = goOkayBtn.GetComponent<UIButton>();
 		goOkayBtnScript.scriptWithMethodToInvoke = this;
 		goOkayBtnScript.methodToInvoke = "OnContinue";
 		AddNavButton(goOkayBtn, null, null, null, null, "OnContinue", NavigationAction.HighLightItem, NavigationAction.HighLightItem);
@@ -35,8 +35,8 @@ public class RRCongratsController : UIBase {
         // create the page title sprite art
         GameObject goResult = prefabGO.transform.FindChild("UICommonLayer/UITextLayer/PROFILE_INFO/UIResultInfo").gameObject;
 		
-        SpriteText resultInfoText = goResult.GetComponent<SpriteText>() as SpriteText;
-        m_addonText = prefabGO.transform.FindChild("UICommonLayer/UITextLayer/UITextAddup").gameObject.GetComponent<SpriteText>() as SpriteText;
+        SpriteText resultInfoText = goResult.GetComponent<SpriteText>();
+        m_addonText = prefabGO.transform.FindChild("UICommonLayer/UITextLayer/UITextAddup").gameObject.GetComponent<SpriteText>();
         m_addonText.Hide(true);
 
 		int amount = 0;

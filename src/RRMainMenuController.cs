@@ -294,7 +294,7 @@ public class RRMainMenuController : UIBase
         // once per Initialize, so calling it again would compound the zoom.
         go.camera.orthographicSize /= CONST.DELTA_RATIO;
 		
-		m_musicText = (prefabGO.transform.FindChild("UICommonLayer/UIMusic/MusicText").GetComponent<SpriteText>() as SpriteText);
+		m_musicText = prefabGO.transform.FindChild("UICommonLayer/UIMusic/MusicText").GetComponent<SpriteText>();
 		m_musicText.Text = Language.Get("music_ui_music_song");
 
         StartCoroutine(PluginsController.INSTANCE.Initialize());
