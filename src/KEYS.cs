@@ -26,7 +26,7 @@ public class KEYS
 
 	public static readonly string SCORE_URL_LIVE = WEB_ROOT + "/score";
 	public static readonly string EMAIL_URL_LIVE = WEB_ROOT + "/email";
-	public static readonly string VERSION_URL_DEV = WEB_ROOT + "/version";
+	public static readonly string VERSION_URL_LIVE = WEB_ROOT + "/version";
 
 	/// <summary>
 	/// Pages of the soundtrack bands, opened in the browser from the extra screen.

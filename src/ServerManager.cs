@@ -101,7 +101,7 @@ public class ServerManager : MonoBehaviour {
 
     public int GetVersion(ServerCallback callBack)
     {
-        WWW request = new WWW(KEYS.VERSION_URL_DEV + "?nocache=" + Random.Range(0, int.MaxValue));
+        WWW request = new WWW(KEYS.VERSION_URL_LIVE + "?nocache=" + Random.Range(0, int.MaxValue));
 
         ServerJob job = new ServerJob(request, callBack, JOB_COUNT++);
         StartCoroutine(job.StartJob());
